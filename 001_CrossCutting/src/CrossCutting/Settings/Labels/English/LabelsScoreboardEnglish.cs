@@ -1,0 +1,20 @@
+using CrossCutting.Settings.Labels.Interfaces;
+
+namespace CrossCutting.Settings.Labels.English
+{
+    /// <summary>
+    /// English scoreboard labels; the athlete colours and the apply button are in capitals, unlike
+    /// the other entries.
+    /// </summary>
+    public class LabelsScoreboardEnglish : ILabelsScoreboard
+    {
+        public string Blue => "BLUE";
+        public string Red => "RED";
+        public string Head => "Head";
+        public string HeadTech => "Head Tech.";
+        public string Body => "Body";
+        public string BodyTech => "Body Tech.";
+        public string Punch => "Punch";
+        public string Apply => "APPLY";
+    }
+}

@@ -1,0 +1,11 @@
+namespace CrossCutting.Settings.Labels.Interfaces
+{
+    /// <summary>
+    /// Texts for the hardware test screen.
+    /// </summary>
+    public interface ILabelsHardwareTest
+    {
+        string HardwareTest { get; }
+        string Reset { get; }
+    }
+}

@@ -1,0 +1,17 @@
+namespace CrossCutting.Settings.Labels.Interfaces
+{
+    /// <summary>
+    /// Texts for the manual scoreboard correction panel.
+    /// </summary>
+    public interface ILabelsScoreboard
+    {
+        string Blue { get; }
+        string Red { get; }
+        string Head { get; }
+        string HeadTech { get; }
+        string Body { get; }
+        string BodyTech { get; }
+        string Punch { get; }
+        string Apply { get; }
+    }
+}

@@ -1,0 +1,27 @@
+using Domain.Enums;
+using SharpDX.DirectInput;
+
+namespace Domain.Entities
+{
+    /// <summary>
+    /// Maps one physical judge joystick input to a scoring action; JoystickOffset and Value stay
+    /// null until a capture assigns them, so both are optional in the constructor.
+    /// </summary>
+    public class Button
+    {
+        public AthleteWinnerEnum AthleteWinnerEnum { get; set; }
+        public HitEnum HitEnum { get; set; }
+        public JoystickOffset? JoystickOffset { get; set; }
+        public int? Value { get; set; }
+        public DeviceEnum Joystick { get; set; }
+
+        public Button(AthleteWinnerEnum athleteWinnerEnum, HitEnum hitEnum, DeviceEnum joystick, JoystickOffset? joystickOffset = null, int? value = null)
+        {
+            AthleteWinnerEnum = athleteWinnerEnum;
+            HitEnum = hitEnum;
+            Joystick = joystick;
+            JoystickOffset = joystickOffset;
+            Value = value;
+        }
+    }
+}

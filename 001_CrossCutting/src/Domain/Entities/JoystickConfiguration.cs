@@ -1,0 +1,106 @@
+using Domain.Enums;
+using SharpDX.DirectInput;
+using System.Text.Json.Serialization;
+
+namespace Domain.Entities
+{
+    public class JoystickConfiguration
+    {
+        public int Id { get; set; }
+        public Button Joystick1PunchBlue { get; set; }
+        public Button Joystick2PunchBlue { get; set; }
+        public Button Joystick3PunchBlue { get; set; }
+        public Button Joystick1PunchRed { get; set; }
+        public Button Joystick2PunchRed { get; set; }
+        public Button Joystick3PunchRed { get; set; }
+        public Button Joystick1ExtraBlue { get; set; }
+        public Button Joystick2ExtraBlue { get; set; }
+        public Button Joystick3ExtraBlue { get; set; }
+        public Button Joystick1ExtraRed { get; set; }
+        public Button Joystick2ExtraRed { get; set; }
+        public Button Joystick3ExtraRed { get; set; }
+        public Button Joystick1BodyBlue { get; set; }
+        public Button Joystick2BodyBlue { get; set; }
+        public Button Joystick3BodyBlue { get; set; }
+        public Button Joystick1BodyRed { get; set; }
+        public Button Joystick2BodyRed { get; set; }
+        public Button Joystick3BodyRed { get; set; }
+
+        /// <summary>
+        /// Left out of JSON because it is derived from the 18 individual properties and would
+        /// duplicate them.
+        /// </summary>
+        [JsonIgnore]
+        public virtual List<Button> Buttons
+        {
+            // Returns a new list on each read, so adding to or removing from it does not change
+            // the configuration.
+            get { return new List<Button> { Joystick1PunchBlue, Joystick2PunchBlue, Joystick3PunchBlue, Joystick1PunchRed, Joystick2PunchRed, Joystick3PunchRed, Joystick1ExtraBlue, Joystick2ExtraBlue, Joystick3ExtraBlue, Joystick1ExtraRed, Joystick2ExtraRed, Joystick3ExtraRed, Joystick1BodyBlue, Joystick2BodyBlue, Joystick3BodyBlue, Joystick1BodyRed, Joystick2BodyRed, Joystick3BodyRed }; }
+        }
+
+        public JoystickConfiguration()
+        {
+            // Default layout: all three judges share the same mapping, so each judge is told apart
+            // only by the DeviceEnum tag.
+            Joystick1PunchBlue = new Button(AthleteWinnerEnum.Blue, HitEnum.Punch, DeviceEnum.Judge1, JoystickOffset.Buttons0, 128);
+            Joystick2PunchBlue = new Button(AthleteWinnerEnum.Blue, HitEnum.Punch, DeviceEnum.Judge2, JoystickOffset.Buttons0, 128);
+            Joystick3PunchBlue = new Button(AthleteWinnerEnum.Blue, HitEnum.Punch, DeviceEnum.Judge3, JoystickOffset.Buttons0, 128);
+
+            // Red punch reads the point-of-view hat at value 18000, its down position in
+            // hundredths of a degree.
+            Joystick1PunchRed = new Button(AthleteWinnerEnum.Red, HitEnum.Punch, DeviceEnum.Judge1, JoystickOffset.PointOfViewControllers0, 18000);
+            Joystick2PunchRed = new Button(AthleteWinnerEnum.Red, HitEnum.Punch, DeviceEnum.Judge2, JoystickOffset.PointOfViewControllers0, 18000);
+            Joystick3PunchRed = new Button(AthleteWinnerEnum.Red, HitEnum.Punch, DeviceEnum.Judge3, JoystickOffset.PointOfViewControllers0, 18000);
+
+            // Although named Extra, these buttons score HitEnum.BodyTech.
+            Joystick1ExtraBlue = new Button(AthleteWinnerEnum.Blue, HitEnum.BodyTech, DeviceEnum.Judge1, JoystickOffset.Buttons5, 128);
+            Joystick2ExtraBlue = new Button(AthleteWinnerEnum.Blue, HitEnum.BodyTech, DeviceEnum.Judge2, JoystickOffset.Buttons5, 128);
+            Joystick3ExtraBlue = new Button(AthleteWinnerEnum.Blue, HitEnum.BodyTech, DeviceEnum.Judge3, JoystickOffset.Buttons5, 128);
+
+            Joystick1ExtraRed = new Button(AthleteWinnerEnum.Red, HitEnum.BodyTech, DeviceEnum.Judge1, JoystickOffset.Buttons4, 128);
+            Joystick2ExtraRed = new Button(AthleteWinnerEnum.Red, HitEnum.BodyTech, DeviceEnum.Judge2, JoystickOffset.Buttons4, 128);
+            Joystick3ExtraRed = new Button(AthleteWinnerEnum.Red, HitEnum.BodyTech, DeviceEnum.Judge3, JoystickOffset.Buttons4, 128);
+
+            Joystick1BodyBlue = new Button(AthleteWinnerEnum.Blue, HitEnum.Body, DeviceEnum.Judge1, JoystickOffset.Buttons3, 128);
+            Joystick2BodyBlue = new Button(AthleteWinnerEnum.Blue, HitEnum.Body, DeviceEnum.Judge2, JoystickOffset.Buttons3, 128);
+            Joystick3BodyBlue = new Button(AthleteWinnerEnum.Blue, HitEnum.Body, DeviceEnum.Judge3, JoystickOffset.Buttons3, 128);
+
+            // Red body uses the hat at 0, its up position, on the same control as red punch, which
+            // is told apart only by value.
+            Joystick1BodyRed = new Button(AthleteWinnerEnum.Red, HitEnum.Body, DeviceEnum.Judge1, JoystickOffset.PointOfViewControllers0, 0);
+            Joystick2BodyRed = new Button(AthleteWinnerEnum.Red, HitEnum.Body, DeviceEnum.Judge2, JoystickOffset.PointOfViewControllers0, 0);
+            Joystick3BodyRed = new Button(AthleteWinnerEnum.Red, HitEnum.Body, DeviceEnum.Judge3, JoystickOffset.PointOfViewControllers0, 0);
+        }
+
+        // Copia todos os botões dos joysticks de outra configuração para esta instância,
+        // sem substituir a referência desta.
+        public void AplicarDe(JoystickConfiguration? origem)
+        {
+            if (origem is null) return;
+
+            Joystick1PunchBlue = origem.Joystick1PunchBlue;
+            Joystick2PunchBlue = origem.Joystick2PunchBlue;
+            Joystick3PunchBlue = origem.Joystick3PunchBlue;
+
+            Joystick1PunchRed = origem.Joystick1PunchRed;
+            Joystick2PunchRed = origem.Joystick2PunchRed;
+            Joystick3PunchRed = origem.Joystick3PunchRed;
+
+            Joystick1ExtraBlue = origem.Joystick1ExtraBlue;
+            Joystick2ExtraBlue = origem.Joystick2ExtraBlue;
+            Joystick3ExtraBlue = origem.Joystick3ExtraBlue;
+
+            Joystick1ExtraRed = origem.Joystick1ExtraRed;
+            Joystick2ExtraRed = origem.Joystick2ExtraRed;
+            Joystick3ExtraRed = origem.Joystick3ExtraRed;
+
+            Joystick1BodyBlue = origem.Joystick1BodyBlue;
+            Joystick2BodyBlue = origem.Joystick2BodyBlue;
+            Joystick3BodyBlue = origem.Joystick3BodyBlue;
+
+            Joystick1BodyRed = origem.Joystick1BodyRed;
+            Joystick2BodyRed = origem.Joystick2BodyRed;
+            Joystick3BodyRed = origem.Joystick3BodyRed;
+        }
+    }
+}

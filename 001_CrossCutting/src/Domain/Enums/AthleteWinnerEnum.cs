@@ -1,0 +1,12 @@
+namespace Domain.Enums
+{
+    public enum AthleteWinnerEnum
+    {
+        /// <summary>
+        /// Zero value, so a default-initialized field means no athlete.
+        /// </summary>
+        None,
+        Blue,
+        Red
+    }
+}
