@@ -1,7 +1,5 @@
-using Domain.Context;
 using Domain.Entities;
 using Domain.Enums;
-using Domain.ViewModels;
 
 namespace Service
 {
@@ -106,7 +104,7 @@ namespace Service
             var redLifeZerado = RedLifePoints <= 0;
             var blueLifeZerado = BlueLifePoints <= 0;
 
-            if (DeclararVencedorSePossivel(redLifeZerado, blueLifeZerado, MotivoVitoriaEnum.PerderPorBarraDeVida))
+            if (DeclararVencedorSePossivel(redLifeZerado, blueLifeZerado, MotivoVitoriaEnum.BarraDeVida))
             {
                 return;
             }
@@ -128,7 +126,7 @@ namespace Service
             var blueMaisVida = BlueLifePoints > RedLifePoints;
             var redMaisVida = RedLifePoints > BlueLifePoints;
 
-            if (DeclararVencedorSePossivel(blueMaisVida, redMaisVida, MotivoVitoriaEnum.PerderPorBarraDeVida))
+            if (DeclararVencedorSePossivel(blueMaisVida, redMaisVida, MotivoVitoriaEnum.BarraDeVida))
             {
                 return;
             }
@@ -143,9 +141,9 @@ namespace Service
         }
 
         // Athlete Blue
-        public override void DeclareBlueWin(MotivoVitoriaEnum motivo = MotivoVitoriaEnum.Nenhum)
+        public override void DeclareBlueWin(MotivoVitoriaEnum motivo = MotivoVitoriaEnum.NaoInformado)
         {
-            AddMatchLog(LogHistoryEnum.DeclareFightWin, athleteWinner: AthleteWinnerEnum.Blue, motivoVitoria: motivo);
+            AddMatchLog(LogHistoryEnum.MatchWinner, athlete: AthleteWinnerEnum.Blue, motivo: motivo);
             SetWinner(AthleteWinnerEnum.Blue);
             // The bout is won outright, so the timer stops after the winner is set.
             _timer.Stop();
@@ -154,9 +152,9 @@ namespace Service
         }
 
         // Athlete Red
-        public override void DeclareRedWin(MotivoVitoriaEnum motivo = MotivoVitoriaEnum.Nenhum)
+        public override void DeclareRedWin(MotivoVitoriaEnum motivo = MotivoVitoriaEnum.NaoInformado)
         {
-            AddMatchLog(LogHistoryEnum.DeclareFightWin, athleteWinner: AthleteWinnerEnum.Red, motivoVitoria: motivo);
+            AddMatchLog(LogHistoryEnum.MatchWinner, athlete: AthleteWinnerEnum.Red, motivo: motivo);
             SetWinner(AthleteWinnerEnum.Red);
             _timer.Stop();
 

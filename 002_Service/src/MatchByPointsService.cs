@@ -1,5 +1,4 @@
 using Domain.Entities;
-using Domain.Context;
 using Domain.Enums;
 using Domain.Rules;
 
@@ -120,7 +119,7 @@ namespace Service
                 var blueVenceu = _currentMatch.TotalBluePoints >= PontosParaEncerrarGoldenRound;
                 var redVenceu = _currentMatch.TotalRedPoints >= PontosParaEncerrarGoldenRound;
 
-                if (DeclararVencedorSePossivel(blueVenceu, redVenceu, MotivoVitoriaEnum.PontosDaGoldenRound))
+                if (DeclararVencedorSePossivel(blueVenceu, redVenceu, MotivoVitoriaEnum.LimiteGoldenRound))
                 {
                     return;
                 }
@@ -131,7 +130,7 @@ namespace Service
             var redGJ = _currentMatch.RedGamJeom >= _currentMatch.MatchConfiguration.MaxGamJeom;
             var blueGJ = _currentMatch.BlueGamJeom >= _currentMatch.MatchConfiguration.MaxGamJeom;
 
-            if (DeclararVencedorSePossivel(redGJ, blueGJ, MotivoVitoriaEnum.GamJeom))
+            if (DeclararVencedorSePossivel(redGJ, blueGJ, MotivoVitoriaEnum.GamJeomMaximo))
             {
                 return;
             }
@@ -149,7 +148,7 @@ namespace Service
                 var redVenceu = _currentMatch.TotalRedPoints - _currentMatch.TotalBluePoints
                                     >= _currentMatch.MatchConfiguration.DifferentialScore;
 
-                if (DeclararVencedorSePossivel(blueVenceu, redVenceu, MotivoVitoriaEnum.DiferencialDePontosRound))
+                if (DeclararVencedorSePossivel(blueVenceu, redVenceu, MotivoVitoriaEnum.DiferencaDePontos))
                 {
                     return;
                 }
@@ -172,14 +171,14 @@ namespace Service
         }
 
         // Athlete Blue
-        public override void DeclareBlueWin(MotivoVitoriaEnum motivo = MotivoVitoriaEnum.Nenhum)
+        public override void DeclareBlueWin(MotivoVitoriaEnum motivo = MotivoVitoriaEnum.NaoInformado)
         {
             // In this mode any declared win also records the round and ends the bout.
-            AddMatchLog(LogHistoryEnum.DeclareRoundPointWin, athleteWinner: AthleteWinnerEnum.Blue, motivoVitoria: motivo);
+            AddMatchLog(LogHistoryEnum.RoundWinner, athlete: AthleteWinnerEnum.Blue, motivo: motivo);
 
             _currentMatch.BlueRoundsWinList.Add(_currentMatch.CurrentRound);
 
-            AddMatchLog(LogHistoryEnum.DeclareFightWin, athleteWinner: AthleteWinnerEnum.Blue, motivoVitoria: motivo);
+            AddMatchLog(LogHistoryEnum.MatchWinner, athlete: AthleteWinnerEnum.Blue, motivo: motivo);
             SetWinner(AthleteWinnerEnum.Blue);
             _timer.Stop();
             
@@ -188,13 +187,13 @@ namespace Service
         }
 
         // Athlete Red
-        public override void DeclareRedWin(MotivoVitoriaEnum motivo = MotivoVitoriaEnum.Nenhum)
+        public override void DeclareRedWin(MotivoVitoriaEnum motivo = MotivoVitoriaEnum.NaoInformado)
         {
-            AddMatchLog(LogHistoryEnum.DeclareRoundPointWin, athleteWinner: AthleteWinnerEnum.Red, motivoVitoria: motivo);
+            AddMatchLog(LogHistoryEnum.RoundWinner, athlete: AthleteWinnerEnum.Red, motivo: motivo);
             
             _currentMatch.RedRoundsWinList.Add(_currentMatch.CurrentRound);
             
-            AddMatchLog(LogHistoryEnum.DeclareFightWin, athleteWinner: AthleteWinnerEnum.Red, motivoVitoria: motivo);
+            AddMatchLog(LogHistoryEnum.MatchWinner, athlete: AthleteWinnerEnum.Red, motivo: motivo);
             SetWinner(AthleteWinnerEnum.Red);
             _timer.Stop();
             

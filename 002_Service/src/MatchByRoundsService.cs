@@ -1,4 +1,3 @@
-using Domain.Context;
 using Domain.Entities;
 using Domain.Enums;
 using System.Transactions;
@@ -60,7 +59,7 @@ namespace Service
             var blueGJ = _currentMatch.BlueGamJeom >= _currentMatch.MatchConfiguration.MaxGamJeom;
 
             // The red flag goes in the first slot, so Red's penalties give the round to Blue.
-            if (DeclararVencedorSePossivel(redGJ, blueGJ, MotivoVitoriaEnum.GamJeom))
+            if (DeclararVencedorSePossivel(redGJ, blueGJ, MotivoVitoriaEnum.GamJeomMaximo))
             {
                 return;
             }
@@ -72,13 +71,13 @@ namespace Service
 
             // This check runs in every round. Reaching the gap wins the round, not necessarily the
             // bout.
-            DeclararVencedorSePossivel(blueVenceuPorDiferenca, redVenceuPorDiferenca, MotivoVitoriaEnum.DiferencialDePontosRound);
+            DeclararVencedorSePossivel(blueVenceuPorDiferenca, redVenceuPorDiferenca, MotivoVitoriaEnum.DiferencaDePontos);
         }
 
         // Athlete Blue
-        public override void DeclareBlueWin(MotivoVitoriaEnum motivo = MotivoVitoriaEnum.Nenhum)
+        public override void DeclareBlueWin(MotivoVitoriaEnum motivo = MotivoVitoriaEnum.NaoInformado)
         {
-            AddMatchLog(LogHistoryEnum.DeclareRoundPointWin, athleteWinner: AthleteWinnerEnum.Blue, motivoVitoria: motivo);
+            AddMatchLog(LogHistoryEnum.RoundWinner, athlete: AthleteWinnerEnum.Blue, motivo: motivo);
             _currentMatch.BlueRoundsWinList.Add(_currentMatch.CurrentRound);
             // Majority of rounds: 3 rounds need 2 wins, 5 need 3, and 4 need 3.
             var roundsToWin = _currentMatch.MatchConfiguration.Rounds / 2 + 1;
@@ -86,7 +85,7 @@ namespace Service
             {
                 // The bout-level reason is always this value, whatever motivo was passed in.
                 // motivo is logged only for the round.
-                AddMatchLog(LogHistoryEnum.DeclareFightWin, athleteWinner: AthleteWinnerEnum.Blue, motivoVitoria: MotivoVitoriaEnum.MelhorDeTresPorBarraDeVida);
+                AddMatchLog(LogHistoryEnum.MatchWinner, athlete: AthleteWinnerEnum.Blue, motivo: MotivoVitoriaEnum.RoundsVencidos);
                 SetWinner(AthleteWinnerEnum.Blue);
                 _timer.Stop();
             }
@@ -99,14 +98,14 @@ namespace Service
         }
 
         // Athlete Red
-        public override void DeclareRedWin(MotivoVitoriaEnum motivo = MotivoVitoriaEnum.Nenhum)
+        public override void DeclareRedWin(MotivoVitoriaEnum motivo = MotivoVitoriaEnum.NaoInformado)
         {
-            AddMatchLog(LogHistoryEnum.DeclareRoundPointWin, athleteWinner: AthleteWinnerEnum.Red, motivoVitoria: motivo);
+            AddMatchLog(LogHistoryEnum.RoundWinner, athlete: AthleteWinnerEnum.Red, motivo: motivo);
             _currentMatch.RedRoundsWinList.Add(_currentMatch.CurrentRound);
             var roundsToWin = _currentMatch.MatchConfiguration.Rounds / 2 + 1;
             if (_currentMatch.RedRoundsWin >= roundsToWin)
             {
-                AddMatchLog(LogHistoryEnum.DeclareFightWin, athleteWinner: AthleteWinnerEnum.Red, motivoVitoria: MotivoVitoriaEnum.MelhorDeTresPorBarraDeVida);
+                AddMatchLog(LogHistoryEnum.MatchWinner, athlete: AthleteWinnerEnum.Red, motivo: MotivoVitoriaEnum.RoundsVencidos);
                 SetWinner(AthleteWinnerEnum.Red);
                 _timer.Stop();
             }

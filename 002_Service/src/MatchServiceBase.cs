@@ -50,7 +50,7 @@ namespace Service
         /// Frames from these devices are judge buttons, where the value says which button was
         /// pressed. Frames from all other devices carry a sensor magnitude.
         /// </summary>
-        private static readonly DeviceEnum[] JudgeDevices = [DeviceEnum.OrangeGreen, DeviceEnum.OrangePunch, DeviceEnum.RedHeadBody, DeviceEnum.RedPunch];
+        private static readonly DeviceEnum[] JudgeDevices = [DeviceEnum.Judge1, DeviceEnum.Judge2, DeviceEnum.Judge3];
         protected readonly DispatcherTimer _timer;
         protected CurrentMatch _currentMatch;
         private readonly Dispatcher _dispatcher;
@@ -140,15 +140,15 @@ namespace Service
         /// Declara vitória do atleta azul manualmente.
         /// Implementado em cada subclasse que suporta pontuação manual.
         /// </summary>
-        /// <param name="motivo">Motivo (Kyorugi/deducao). Default: Kyorugi.</param>
-        public abstract void DeclareBlueWin(MotivoVitoriaEnum motivo = MotivoVitoriaEnum.Kyorugi);
+        /// <param name="motivo">Motivo (DecisaoDeSuperioridade/deducao). Default: DecisaoDeSuperioridade.</param>
+        public abstract void DeclareBlueWin(MotivoVitoriaEnum motivo = MotivoVitoriaEnum.DecisaoDeSuperioridade);
 
         /// <summary>
         /// Declara vitória do atleta vermelho manualmente.
         /// Implementado em cada subclasse que suporta pontuação manual.
         /// </summary>
-        /// <param name="motivo">Motivo (Kyorugi/deducao). Default: Kyorugi.</param>
-        public abstract void DeclareRedWin(MotivoVitoriaEnum motivo = MotivoVitoriaEnum.Kyorugi);
+        /// <param name="motivo">Motivo (DecisaoDeSuperioridade/deducao). Default: DecisaoDeSuperioridade.</param>
+        public abstract void DeclareRedWin(MotivoVitoriaEnum motivo = MotivoVitoriaEnum.DecisaoDeSuperioridade);
 
         protected MatchServiceBase(CurrentMatch currentMatch, bool isScoreboard = false)
         {
@@ -332,7 +332,7 @@ namespace Service
 
             PlayBoong?.Invoke();
             _currentMatch.IsReady = false;
-            _currentMatch.MatchStatus = MatchStatusEnum.Started;
+            _currentMatch.MatchStatus = MatchStatusEnum.Running;
 
             // The countdown starts from whatever CurrentTime already holds, so a time set
             // beforehand is honoured. _lastTickTime is reset so the first tick does not subtract
@@ -342,7 +342,7 @@ namespace Service
 
             _currentMatch.OnPropertyChanged(PROPERTY_STATUS);
             _timer.Start();
-            this.AddMatchLog(LogHistoryEnum.Run);
+            this.AddMatchLog(LogHistoryEnum.RoundStarted);
         }
 
         /// <summary>
@@ -379,14 +379,14 @@ namespace Service
             _currentMatch.CurrentTime = GetTime(_currentMatch.MatchConfiguration.RestTime);
             _targetRestTime = _currentMatch.CurrentTime.TimeOfDay;
             _lastTickTime = DateTime.Now;
-            // Rest is tracked through the Idle status, and Timer_Tick then counts _targetRestTime
+            // Rest is tracked through the RestTime status, and Timer_Tick then counts _targetRestTime
             // down instead of the round clock.
-            _currentMatch.MatchStatus = MatchStatusEnum.Idle;
+            _currentMatch.MatchStatus = MatchStatusEnum.RestTime;
 
             _currentMatch.OnPropertyChanged(PROPERTY_CURRENT_ROUND_TIME_STRING);
             _currentMatch.OnPropertyChanged(PROPERTY_STATUS);
             _timer.Start();
-            this.AddMatchLog(LogHistoryEnum.Rest);
+            this.AddMatchLog(LogHistoryEnum.MatchRestTime);
         }
 
         /// <summary>
@@ -401,12 +401,12 @@ namespace Service
                 _currentMatch.CurrentKyeShiTime = GetTime(_currentMatch.MatchConfiguration.KyeShiTime);
                 _targetKyeShiTime = _currentMatch.CurrentKyeShiTime.TimeOfDay;
                 _lastTickTime = DateTime.Now;
-                _currentMatch.MatchStatus = MatchStatusEnum.IsKyeShi;
+                _currentMatch.MatchStatus = MatchStatusEnum.KyeShiTime;
 
                 _currentMatch.OnPropertyChanged(PROPERTY_STATUS);
                 _currentMatch.OnPropertyChanged(nameof(_currentMatch.CurrentKyeShiTimeString));
                 _timer.Start();
-                this.AddMatchLog(LogHistoryEnum.KyeShi);
+                this.AddMatchLog(LogHistoryEnum.RoundKyeShiTime);
             }
         }
 
@@ -472,9 +472,9 @@ namespace Service
             // comes from the golden-round setting as it stands at that moment.
             _currentMatch.CurrentTime = GetTime(this.ObterTempoDoProximoRound());
             _targetTime = _currentMatch.CurrentTime.TimeOfDay;
-            _currentMatch.MatchStatus = MatchStatusEnum.Starting;
+            _currentMatch.MatchStatus = MatchStatusEnum.ReadyToStart;
 
-            // The timer stops and the match waits in Starting with IsReady set. The new round
+            // The timer stops and the match waits in ReadyToStart with IsReady set. The new round
             // begins only when Run is called.
             _timer.Stop();
             _currentMatch.OnPropertyChanged(PROPERTY_CURRENT_ROUND_TIME_STRING);
@@ -506,20 +506,20 @@ namespace Service
             {
                 if (_currentMatch.IsPaused)
                 {
-                    _currentMatch.MatchStatus = MatchStatusEnum.Started;
+                    _currentMatch.MatchStatus = MatchStatusEnum.Running;
                     // On resume, the countdown restarts from the time shown while paused.
                     // _lastTickTime is reset so the paused interval is not subtracted.
                     _targetTime = _currentMatch.CurrentTime.TimeOfDay;
                     _lastTickTime = DateTime.Now;
 
                     _timer.Start();
-                    this.AddMatchLog(LogHistoryEnum.Resume);
+                    this.AddMatchLog(LogHistoryEnum.RoundRunning);
                 }
                 else
                 {
                     _currentMatch.MatchStatus = MatchStatusEnum.Paused;
                     _timer.Stop();
-                    this.AddMatchLog(LogHistoryEnum.Pause);
+                    this.AddMatchLog(LogHistoryEnum.RoundPaused);
                 }
             }
             _currentMatch.OnPropertyChanged(PROPERTY_STATUS);
@@ -572,7 +572,7 @@ namespace Service
             if (added)
                 PlayHitHead?.Invoke();
             this.AddMatchLog(
-                hardware ? LogHistoryEnum.WazaAri : LogHistoryEnum.WazaAriManual, 
+                hardware ? LogHistoryEnum.Hardware : LogHistoryEnum.AddScoreboard, 
                 HitEnum.Head, 
                 athlete: AthleteWinnerEnum.Blue);
             if (added)
@@ -588,7 +588,7 @@ namespace Service
         {
             bool added = this.AddBluePoint(GlobalRules.GetInstance().HeadTechPoints);
             this.AddMatchLog(
-                judge ? LogHistoryEnum.HitJudge : LogHistoryEnum.WazaAriManual, 
+                judge ? LogHistoryEnum.Joystick : LogHistoryEnum.AddScoreboard, 
                 HitEnum.HeadTech, 
                 athlete: AthleteWinnerEnum.Blue);
             if (added)
@@ -634,7 +634,7 @@ namespace Service
             if (added)
                 PlayHitBody?.Invoke();
             this.AddMatchLog(
-                hardware ? LogHistoryEnum.WazaAri : LogHistoryEnum.WazaAriManual, 
+                hardware ? LogHistoryEnum.Hardware : LogHistoryEnum.AddScoreboard, 
                 HitEnum.Body, 
                 athlete: AthleteWinnerEnum.Blue);
             if (added)
@@ -652,7 +652,7 @@ namespace Service
             if (!_currentMatch.IsRunning) return;
             _currentMatch.BlueHits.Add(HitEnum.Hit);
             _currentMatch.OnPropertyChanged(PROPERTY_TOTAL_BLUE_POINTS);
-            this.AddMatchLog(LogHistoryEnum.HitJudge, HitEnum.Hit, DeviceEnum.TwoPointsGreen, AthleteWinnerEnum.Blue);
+            this.AddMatchLog(LogHistoryEnum.Joystick, HitEnum.Hit, DeviceEnum.BlueBody, AthleteWinnerEnum.Blue);
             this.VerifyEndRound();
         }
 
@@ -663,7 +663,7 @@ namespace Service
         {
             bool added = this.AddBluePoint(GlobalRules.GetInstance().BodyTechPoints);
             this.AddMatchLog(
-                judge ? LogHistoryEnum.HitJudge : LogHistoryEnum.WazaAriManual, 
+                judge ? LogHistoryEnum.Joystick : LogHistoryEnum.AddScoreboard, 
                 HitEnum.BodyTech, 
                 athlete: AthleteWinnerEnum.Blue);
             if (added)
@@ -678,7 +678,7 @@ namespace Service
         {
             bool added = this.AddBluePoint(GlobalRules.GetInstance().PunchPoints);
             this.AddMatchLog(
-                judge ? LogHistoryEnum.HitJudge : LogHistoryEnum.WazaAriManual, 
+                judge ? LogHistoryEnum.Joystick : LogHistoryEnum.AddScoreboard, 
                 HitEnum.Punch, 
                 athlete: AthleteWinnerEnum.Blue);
             if (added)
@@ -699,7 +699,7 @@ namespace Service
             // points are taken off either way, down to a floor of zero.
             _currentMatch.BlueHits.Remove(HitEnum.Head);
             this.RemoveBluePoint(GlobalRules.GetInstance().HeadPoints);
-            this.AddMatchLog(LogHistoryEnum.WazaAriDelet, HitEnum.Head, athlete: AthleteWinnerEnum.Blue);
+            this.AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.Head, athlete: AthleteWinnerEnum.Blue);
             this.VerifyEndRound();
         }
 
@@ -710,7 +710,7 @@ namespace Service
         {
             _currentMatch.BlueHits.Remove(HitEnum.HeadTech);
             this.RemoveBluePoint(GlobalRules.GetInstance().HeadTechPoints);
-            this.AddMatchLog(LogHistoryEnum.WazaAriDelet, HitEnum.HeadTech, athlete: AthleteWinnerEnum.Blue);
+            this.AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.HeadTech, athlete: AthleteWinnerEnum.Blue);
             this.VerifyEndRound();
         }
 
@@ -721,7 +721,7 @@ namespace Service
         {
             _currentMatch.BlueHits.Remove(HitEnum.Body);
             this.RemoveBluePoint(GlobalRules.GetInstance().BodyPoints);
-            this.AddMatchLog(LogHistoryEnum.WazaAriDelet, HitEnum.Body, athlete: AthleteWinnerEnum.Blue);
+            this.AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.Body, athlete: AthleteWinnerEnum.Blue);
             this.VerifyEndRound();
         }
 
@@ -732,7 +732,7 @@ namespace Service
         {
             _currentMatch.BlueHits.Remove(HitEnum.BodyTech);
             this.RemoveBluePoint(GlobalRules.GetInstance().BodyTechPoints);
-            this.AddMatchLog(LogHistoryEnum.WazaAriDelet, HitEnum.BodyTech, athlete: AthleteWinnerEnum.Blue);
+            this.AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.BodyTech, athlete: AthleteWinnerEnum.Blue);
             this.VerifyEndRound();
         }
 
@@ -743,7 +743,7 @@ namespace Service
         {
             _currentMatch.BlueHits.Remove(HitEnum.Punch);
             this.RemoveBluePoint(GlobalRules.GetInstance().PunchPoints);
-            this.AddMatchLog(LogHistoryEnum.WazaAriDelet, HitEnum.Punch, athlete: AthleteWinnerEnum.Blue);
+            this.AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.Punch, athlete: AthleteWinnerEnum.Blue);
             this.VerifyEndRound();
         }
 
@@ -777,7 +777,7 @@ namespace Service
             if (added)
                 PlayHitHead?.Invoke();
             this.AddMatchLog(
-                hardware ? LogHistoryEnum.WazaAri : LogHistoryEnum.WazaAriManual, 
+                hardware ? LogHistoryEnum.Hardware : LogHistoryEnum.AddScoreboard, 
                 HitEnum.Head, 
                 athlete: AthleteWinnerEnum.Red);
             if (added)
@@ -793,7 +793,7 @@ namespace Service
         {
             bool added = this.AddRedPoint(GlobalRules.GetInstance().HeadTechPoints);
             this.AddMatchLog(
-                judge ? LogHistoryEnum.HitJudge : LogHistoryEnum.WazaAriManual, 
+                judge ? LogHistoryEnum.Joystick : LogHistoryEnum.AddScoreboard, 
                 HitEnum.HeadTech, 
                 athlete: AthleteWinnerEnum.Red);
             if (added)
@@ -832,7 +832,7 @@ namespace Service
             if (added)
                 PlayHitBody?.Invoke();
             this.AddMatchLog(
-                hardware ? LogHistoryEnum.WazaAri : LogHistoryEnum.WazaAriManual, 
+                hardware ? LogHistoryEnum.Hardware : LogHistoryEnum.AddScoreboard, 
                 HitEnum.Body, 
                 athlete: AthleteWinnerEnum.Red);
             if (added)
@@ -848,7 +848,7 @@ namespace Service
             if (!_currentMatch.IsRunning) return;
             _currentMatch.RedHits.Add(HitEnum.Hit);
             _currentMatch.OnPropertyChanged(PROPERTY_TOTAL_RED_POINTS);
-            this.AddMatchLog(LogHistoryEnum.HitJudge, HitEnum.Hit, DeviceEnum.TwoPointsRed, AthleteWinnerEnum.Red);
+            this.AddMatchLog(LogHistoryEnum.Joystick, HitEnum.Hit, DeviceEnum.RedBody, AthleteWinnerEnum.Red);
             this.VerifyEndRound();
         }
 
@@ -859,7 +859,7 @@ namespace Service
         {
             bool added = this.AddRedPoint(GlobalRules.GetInstance().BodyTechPoints);
             this.AddMatchLog(
-                judge ? LogHistoryEnum.HitJudge : LogHistoryEnum.WazaAriManual, 
+                judge ? LogHistoryEnum.Joystick : LogHistoryEnum.AddScoreboard, 
                 HitEnum.BodyTech, 
                 athlete: AthleteWinnerEnum.Red);
             if (added)
@@ -875,7 +875,7 @@ namespace Service
         {
             bool added = this.AddRedPoint(GlobalRules.GetInstance().PunchPoints);
             this.AddMatchLog(
-                judge ? LogHistoryEnum.HitJudge : LogHistoryEnum.WazaAriManual, 
+                judge ? LogHistoryEnum.Joystick : LogHistoryEnum.AddScoreboard, 
                 HitEnum.Punch, 
                 athlete: AthleteWinnerEnum.Red);
             if (added)
@@ -892,7 +892,7 @@ namespace Service
         {
             _currentMatch.RedHits.Remove(HitEnum.Head);
             this.RemoveRedPoint(GlobalRules.GetInstance().HeadPoints);
-            this.AddMatchLog(LogHistoryEnum.WazaAriDelet, HitEnum.Head, athlete: AthleteWinnerEnum.Red);
+            this.AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.Head, athlete: AthleteWinnerEnum.Red);
             this.VerifyEndRound();
         }
 
@@ -903,7 +903,7 @@ namespace Service
         {
             _currentMatch.RedHits.Remove(HitEnum.HeadTech);
             this.RemoveRedPoint(GlobalRules.GetInstance().HeadTechPoints);
-            this.AddMatchLog(LogHistoryEnum.WazaAriDelet, HitEnum.HeadTech, athlete: AthleteWinnerEnum.Red);
+            this.AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.HeadTech, athlete: AthleteWinnerEnum.Red);
             this.VerifyEndRound();
         }
 
@@ -914,7 +914,7 @@ namespace Service
         {
             _currentMatch.RedHits.Remove(HitEnum.Body);
             this.RemoveRedPoint(GlobalRules.GetInstance().BodyPoints);
-            this.AddMatchLog(LogHistoryEnum.WazaAriDelet, HitEnum.Body, athlete: AthleteWinnerEnum.Red);
+            this.AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.Body, athlete: AthleteWinnerEnum.Red);
             this.VerifyEndRound();
         }
 
@@ -925,7 +925,7 @@ namespace Service
         {
             _currentMatch.RedHits.Remove(HitEnum.BodyTech);
             this.RemoveRedPoint(GlobalRules.GetInstance().BodyTechPoints);
-            this.AddMatchLog(LogHistoryEnum.WazaAriDelet, HitEnum.BodyTech, athlete: AthleteWinnerEnum.Red);
+            this.AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.BodyTech, athlete: AthleteWinnerEnum.Red);
             this.VerifyEndRound();
         }
 
@@ -936,7 +936,7 @@ namespace Service
         {
             _currentMatch.RedHits.Remove(HitEnum.Punch);
             this.RemoveRedPoint(GlobalRules.GetInstance().PunchPoints);
-            this.AddMatchLog(LogHistoryEnum.WazaAriDelet, HitEnum.Punch, athlete: AthleteWinnerEnum.Red);
+            this.AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.Punch, athlete: AthleteWinnerEnum.Red);
             this.VerifyEndRound();
         }
 
@@ -1033,7 +1033,7 @@ namespace Service
 
             _currentMatch.OnPropertyChanged(nameof(_currentMatch.BlueGamJeom));
             _currentMatch.OnPropertyChanged(PROPERTY_TOTAL_RED_POINTS);
-            this.AddMatchLog(LogHistoryEnum.WazaAriManual, HitEnum.GamJeom, athlete: AthleteWinnerEnum.Blue);
+            this.AddMatchLog(LogHistoryEnum.AddScoreboard, HitEnum.GamJeom, athlete: AthleteWinnerEnum.Blue);
             this.VerifyEndRound();
         }
 
@@ -1060,7 +1060,7 @@ namespace Service
             }
             _currentMatch.OnPropertyChanged(nameof(_currentMatch.BlueGamJeom));
             _currentMatch.OnPropertyChanged(PROPERTY_TOTAL_RED_POINTS);
-            this.AddMatchLog(LogHistoryEnum.WazaAriDelet, HitEnum.GamJeom, athlete: AthleteWinnerEnum.Blue);
+            this.AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.GamJeom, athlete: AthleteWinnerEnum.Blue);
             this.VerifyEndRound();
         }
 
@@ -1095,7 +1095,7 @@ namespace Service
 
             _currentMatch.OnPropertyChanged(nameof(_currentMatch.RedGamJeom));
             _currentMatch.OnPropertyChanged(PROPERTY_TOTAL_BLUE_POINTS);
-            this.AddMatchLog(LogHistoryEnum.WazaAriManual, HitEnum.GamJeom, athlete: AthleteWinnerEnum.Red);
+            this.AddMatchLog(LogHistoryEnum.AddScoreboard, HitEnum.GamJeom, athlete: AthleteWinnerEnum.Red);
             this.VerifyEndRound();
         }
 
@@ -1117,7 +1117,7 @@ namespace Service
             }
             _currentMatch.OnPropertyChanged(nameof(_currentMatch.RedGamJeom));
             _currentMatch.OnPropertyChanged(PROPERTY_TOTAL_BLUE_POINTS);
-            this.AddMatchLog(LogHistoryEnum.WazaAriDelet, HitEnum.GamJeom, athlete: AthleteWinnerEnum.Red);
+            this.AddMatchLog(LogHistoryEnum.RemoveScoreboard, HitEnum.GamJeom, athlete: AthleteWinnerEnum.Red);
             this.VerifyEndRound();
         }
 
@@ -1132,7 +1132,7 @@ namespace Service
             _currentMatch.MatchStatus = MatchStatusEnum.Finished;
             _currentMatch.OnPropertyChanged(PROPERTY_STATUS);
             _currentMatch.OnPropertyChanged(nameof(CurrentMatch.IsFinished));
-            this.AddMatchLog(LogHistoryEnum.Finished);
+            this.AddMatchLog(LogHistoryEnum.EndMatch);
             OnMatchFinished?.Invoke(_currentMatch);
         }
 
@@ -1253,7 +1253,7 @@ namespace Service
             AthleteWinnerEnum? vencedor = RequestRoundWinner(decisao);
 
             // No answer, or a draw, leaves the decision pending for the rest of the round.
-            if (!vencedor.HasValue || vencedor.Value == AthleteWinnerEnum.Empatou)
+            if (!vencedor.HasValue || vencedor.Value == AthleteWinnerEnum.None)
                 this._decisaoDeVencedorPendente = true;
 
             return vencedor;
@@ -1262,21 +1262,21 @@ namespace Service
         /// <summary>
         /// Pede à arbitragem o vencedor, e, se houver decisão, declara a vitória.
         /// Retorna <c>false</c> se a arbitragem não estiver disponível (aguardando manual).
-        /// O motivo segue <see cref="DecisaoDeDesempate.Motivo"/> — Kyorugi por padrão.
+        /// O motivo segue <see cref="DecisaoDeDesempate.Motivo"/> — DecisaoDeSuperioridade por padrão.
         /// </summary>
         protected bool ConfirmarVencedorComArbitro(DecisaoDeDesempate decisao)
         {
             ArgumentNullException.ThrowIfNull(decisao);
 
             var vencedor = this.SolicitarVencedorRound(decisao);
-            if (!vencedor.HasValue || vencedor.Value == AthleteWinnerEnum.Empatou)
+            if (!vencedor.HasValue || vencedor.Value == AthleteWinnerEnum.None)
                 return false;
 
             // If the referee picks someone other than the proposed winner, the reason recorded
-            // becomes IrregularidadeTecnica instead of the reason proposed.
+            // becomes DecisaoDeSuperioridade instead of the reason proposed.
             var motivo = vencedor == decisao.Vencedor
                 ? decisao.Motivo
-                : MotivoVitoriaEnum.IrregularidadeTecnica;
+                : MotivoVitoriaEnum.DecisaoDeSuperioridade;
 
             // Draws and missing answers were already filtered out, so any answer other than Blue
             // declares red.
@@ -1331,7 +1331,7 @@ namespace Service
                 {
                     _delayBlueKick = true;
                     _currentMatch.JudgeBlueKick.Add(deviceEnum);
-                    this.AddMatchLog(LogHistoryEnum.HitJudge, HitEnum.BodyTech, deviceEnum, AthleteWinnerEnum.Blue);
+                    this.AddMatchLog(LogHistoryEnum.Joystick, HitEnum.BodyTech, deviceEnum, AthleteWinnerEnum.Blue);
 
                     // A single press can confirm the kick only when JudgesCountToConfirm is 1 or
                     // less. In that case it awards a technical point for each kind of sensor kick
@@ -1370,7 +1370,7 @@ namespace Service
                     if (!_currentMatch.JudgeBlueKick.Contains(deviceEnum))
                     {
                         _currentMatch.JudgeBlueKick.Add(deviceEnum);
-                        this.AddMatchLog(LogHistoryEnum.HitJudge, HitEnum.BodyTech, deviceEnum, AthleteWinnerEnum.Blue);
+                        this.AddMatchLog(LogHistoryEnum.Joystick, HitEnum.BodyTech, deviceEnum, AthleteWinnerEnum.Blue);
                         _currentMatch.OnPropertyChanged(PROPERTY_JUDGE_BLUE_TECH);
 
                         if (_currentMatch.JudgeBlueKick.Count >= GlobalRules.GetInstance().JudgesCountToConfirm)
@@ -1419,7 +1419,7 @@ namespace Service
                 {
                     _delayRedKick = true;
                     _currentMatch.JudgeRedKick.Add(deviceEnum);
-                    this.AddMatchLog(LogHistoryEnum.HitJudge, HitEnum.BodyTech, deviceEnum, AthleteWinnerEnum.Red);
+                    this.AddMatchLog(LogHistoryEnum.Joystick, HitEnum.BodyTech, deviceEnum, AthleteWinnerEnum.Red);
 
                     if (_currentMatch.JudgeRedKick.Count >= GlobalRules.GetInstance().JudgesCountToConfirm)
                     {
@@ -1451,7 +1451,7 @@ namespace Service
                     if (!_currentMatch.JudgeRedKick.Contains(deviceEnum))
                     {
                         _currentMatch.JudgeRedKick.Add(deviceEnum);
-                        this.AddMatchLog(LogHistoryEnum.HitJudge, HitEnum.BodyTech, deviceEnum, AthleteWinnerEnum.Red);
+                        this.AddMatchLog(LogHistoryEnum.Joystick, HitEnum.BodyTech, deviceEnum, AthleteWinnerEnum.Red);
                         _currentMatch.OnPropertyChanged(PROPERTY_JUDGE_RED_TECH);
 
                         if (_currentMatch.JudgeRedKick.Count >= GlobalRules.GetInstance().JudgesCountToConfirm)
@@ -1506,7 +1506,7 @@ namespace Service
                 {
                     _delayBluePunch = true;
                     _currentMatch.JudgeBluePunch.Add(deviceEnum);
-                    this.AddMatchLog(LogHistoryEnum.HitJudge, HitEnum.Punch, deviceEnum, AthleteWinnerEnum.Blue);
+                    this.AddMatchLog(LogHistoryEnum.Joystick, HitEnum.Punch, deviceEnum, AthleteWinnerEnum.Blue);
 
                     if (_currentMatch.JudgeBluePunch.Count >= GlobalRules.GetInstance().JudgesCountToConfirm)
                     {
@@ -1536,7 +1536,7 @@ namespace Service
                     if (!_currentMatch.JudgeBluePunch.Contains(deviceEnum))
                     {
                         _currentMatch.JudgeBluePunch.Add(deviceEnum);
-                        this.AddMatchLog(LogHistoryEnum.HitJudge, HitEnum.Punch, deviceEnum, AthleteWinnerEnum.Blue);
+                        this.AddMatchLog(LogHistoryEnum.Joystick, HitEnum.Punch, deviceEnum, AthleteWinnerEnum.Blue);
                         _currentMatch.OnPropertyChanged(PROPERTY_JUDGE_BLUE_PUNCH);
 
                         if (_currentMatch.JudgeBluePunch.Count >= GlobalRules.GetInstance().JudgesCountToConfirm)
@@ -1569,7 +1569,7 @@ namespace Service
                 {
                     _delayRedPunch = true;
                     _currentMatch.JudgeRedPunch.Add(deviceEnum);
-                    this.AddMatchLog(LogHistoryEnum.HitJudge, HitEnum.Punch, deviceEnum, AthleteWinnerEnum.Red);
+                    this.AddMatchLog(LogHistoryEnum.Joystick, HitEnum.Punch, deviceEnum, AthleteWinnerEnum.Red);
 
                     if (_currentMatch.JudgeRedPunch.Count >= GlobalRules.GetInstance().JudgesCountToConfirm)
                     {
@@ -1596,7 +1596,7 @@ namespace Service
                     if (!_currentMatch.JudgeRedPunch.Contains(deviceEnum))
                     {
                         _currentMatch.JudgeRedPunch.Add(deviceEnum);
-                        this.AddMatchLog(LogHistoryEnum.HitJudge, HitEnum.Punch, deviceEnum, AthleteWinnerEnum.Red);
+                        this.AddMatchLog(LogHistoryEnum.Joystick, HitEnum.Punch, deviceEnum, AthleteWinnerEnum.Red);
                         _currentMatch.OnPropertyChanged(PROPERTY_JUDGE_RED_PUNCH);
 
                         if (_currentMatch.JudgeRedPunch.Count >= GlobalRules.GetInstance().JudgesCountToConfirm)
@@ -1638,7 +1638,7 @@ namespace Service
                 {
                     _delayBluePoint = true;
                     _currentMatch.JudgeBlueBody.Add(deviceEnum);
-                    this.AddMatchLog(LogHistoryEnum.HitJudge, HitEnum.Body, deviceEnum, AthleteWinnerEnum.Blue);
+                    this.AddMatchLog(LogHistoryEnum.Joystick, HitEnum.Body, deviceEnum, AthleteWinnerEnum.Blue);
 
                     Task.Delay(delayTimeJoystick, _cts.Token).ContinueWith(task =>
                     {
@@ -1658,7 +1658,7 @@ namespace Service
                     if (!_currentMatch.JudgeBlueBody.Contains(deviceEnum))
                     {
                         _currentMatch.JudgeBlueBody.Add(deviceEnum);
-                        this.AddMatchLog(LogHistoryEnum.HitJudge, HitEnum.Body, deviceEnum, AthleteWinnerEnum.Blue);
+                        this.AddMatchLog(LogHistoryEnum.Joystick, HitEnum.Body, deviceEnum, AthleteWinnerEnum.Blue);
                         _currentMatch.OnPropertyChanged(PROPERTY_JUDGE_BLUE_BODY);
 
                         // This tests for equality, and a first press never scores on its own.
@@ -1667,7 +1667,7 @@ namespace Service
                         if (_currentMatch.JudgeBlueBody.Count == GlobalRules.GetInstance().JudgesCountToConfirm)
                         {
                             // The point goes through the sensor path, so it is debounced for 50 ms
-                            // and logged as a hardware WazaAri. Unlocking right away lets the next
+                            // and logged as a Hardware entry. Unlocking right away lets the next
                             // kick start a new window.
                             this.AddBlueBodyPoint();
                             _delayBluePoint = false;
@@ -1691,7 +1691,7 @@ namespace Service
                 {
                     _delayRedPoint = true;
                     _currentMatch.JudgeRedBody.Add(deviceEnum);
-                    this.AddMatchLog(LogHistoryEnum.HitJudge, HitEnum.Body, deviceEnum, AthleteWinnerEnum.Red);
+                    this.AddMatchLog(LogHistoryEnum.Joystick, HitEnum.Body, deviceEnum, AthleteWinnerEnum.Red);
 
                     Task.Delay(delayTimeJoystick, _cts.Token).ContinueWith(task =>
                     {
@@ -1711,7 +1711,7 @@ namespace Service
                     if (!_currentMatch.JudgeRedBody.Contains(deviceEnum))
                     {
                         _currentMatch.JudgeRedBody.Add(deviceEnum);
-                        this.AddMatchLog(LogHistoryEnum.HitJudge, HitEnum.Body, deviceEnum, AthleteWinnerEnum.Red);
+                        this.AddMatchLog(LogHistoryEnum.Joystick, HitEnum.Body, deviceEnum, AthleteWinnerEnum.Red);
                         _currentMatch.OnPropertyChanged(PROPERTY_JUDGE_RED_BODY);
 
                         if (_currentMatch.JudgeRedBody.Count == GlobalRules.GetInstance().JudgesCountToConfirm)
@@ -1746,7 +1746,7 @@ namespace Service
                 {
                     _delayBluePoint = true;
                     _currentMatch.JudgeBlueHead.Add(deviceEnum);
-                    this.AddMatchLog(LogHistoryEnum.HitJudge, HitEnum.Head, deviceEnum, AthleteWinnerEnum.Blue);
+                    this.AddMatchLog(LogHistoryEnum.Joystick, HitEnum.Head, deviceEnum, AthleteWinnerEnum.Blue);
 
                     Task.Delay(delayTimeJoystick, _cts.Token).ContinueWith(task =>
                     {
@@ -1766,7 +1766,7 @@ namespace Service
                     if (!_currentMatch.JudgeBlueHead.Contains(deviceEnum))
                     {
                         _currentMatch.JudgeBlueHead.Add(deviceEnum);
-                        this.AddMatchLog(LogHistoryEnum.HitJudge, HitEnum.Head, deviceEnum, AthleteWinnerEnum.Blue);
+                        this.AddMatchLog(LogHistoryEnum.Joystick, HitEnum.Head, deviceEnum, AthleteWinnerEnum.Blue);
                         _currentMatch.OnPropertyChanged(PROPERTY_JUDGE_BLUE_HEAD);
 
                         // This uses the same exact-threshold confirmation as body presses, and the
@@ -1795,7 +1795,7 @@ namespace Service
                 {
                     _delayRedPoint = true;
                     _currentMatch.JudgeRedHead.Add(deviceEnum);
-                    this.AddMatchLog(LogHistoryEnum.HitJudge, HitEnum.Head, deviceEnum, AthleteWinnerEnum.Red);
+                    this.AddMatchLog(LogHistoryEnum.Joystick, HitEnum.Head, deviceEnum, AthleteWinnerEnum.Red);
 
                     Task.Delay(delayTimeJoystick, _cts.Token).ContinueWith(task =>
                     {
@@ -1815,7 +1815,7 @@ namespace Service
                     if (!_currentMatch.JudgeRedHead.Contains(deviceEnum))
                     {
                         _currentMatch.JudgeRedHead.Add(deviceEnum);
-                        this.AddMatchLog(LogHistoryEnum.HitJudge, HitEnum.Head, deviceEnum, AthleteWinnerEnum.Red);
+                        this.AddMatchLog(LogHistoryEnum.Joystick, HitEnum.Head, deviceEnum, AthleteWinnerEnum.Red);
                         _currentMatch.OnPropertyChanged(PROPERTY_JUDGE_RED_HEAD);
 
                         if (_currentMatch.JudgeRedHead.Count == GlobalRules.GetInstance().JudgesCountToConfirm)
@@ -1908,7 +1908,7 @@ namespace Service
                         switch (frameRecept.Device)
                         {
                             // Azul body — frameRecept.Value carrega a magnitude
-                            case DeviceEnum.TwoPointsGreen:
+                            case DeviceEnum.BlueBody:
                                 _currentMatch.BlueHit = frameRecept.Value;
                                 _currentMatch.OnPropertyChanged(nameof(_currentMatch.BlueHit));
                                 // A point needs a magnitude strictly above BodyLevel. With
@@ -1921,7 +1921,7 @@ namespace Service
                                 break;
                             
                             // Vermelho body
-                            case DeviceEnum.TwoPointsRed:
+                            case DeviceEnum.RedBody:
                                 _currentMatch.RedHit = frameRecept.Value;
                                 _currentMatch.OnPropertyChanged(nameof(_currentMatch.RedHit));
                                 if (frameRecept.Value > _currentMatch.MatchConfiguration.BodyLevel)
@@ -1931,7 +1931,7 @@ namespace Service
                                 break;
 
                             // Azul headpoints
-                            case DeviceEnum.OrangeHead:
+                            case DeviceEnum.BlueHead:
                                 _currentMatch.BlueHit = frameRecept.Value;
                                 _currentMatch.OnPropertyChanged(nameof(_currentMatch.BlueHit));
                                 // Head frames at or below HeadLevel still update the magnitude
@@ -1942,9 +1942,9 @@ namespace Service
                                 break;
 
                             // Vermelho headpoints
-                            case DeviceEnum.TreePointsBlue:
+                            case DeviceEnum.RedHead:
                                 // In this switch the red head sensor arrives under
-                                // DeviceEnum.TreePointsBlue.
+                                // DeviceEnum.RedHead.
                                 _currentMatch.RedHit = frameRecept.Value;
                                 _currentMatch.OnPropertyChanged(nameof(_currentMatch.RedHit));
                                 if (frameRecept.Value > _currentMatch.MatchConfiguration.HeadLevel)

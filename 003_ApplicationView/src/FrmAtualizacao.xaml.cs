@@ -60,7 +60,7 @@ namespace Application.View
 
             // Labels are resolved once here, so a language change while the window is open does
             // not reach it.
-            _labels = Language.GetInstance(GlobalRules.GetInstance().Language).GetLabelsSettings;
+            _labels = CrossCutting.Settings.Language.GetInstance(GlobalRules.GetInstance().Language).GetLabelsSettings;
             _updateService = new UpdateService();
             _lutaEmAndamento = lutaEmAndamento;
             _dadosAtualizacao = dadosAtualizacao;
@@ -280,10 +280,10 @@ namespace Application.View
             // Failure kinds without a specific label fall back to the generic error text.
             return falha switch
             {
-                FalhaAtualizacaoEnum.FalhaConexao => _labels.UpdateConnectionError,
-                FalhaAtualizacaoEnum.FalhaDisco => _labels.UpdateDiskError,
-                FalhaAtualizacaoEnum.FalhaExecutarInstalador => _labels.UpdateInstallerError,
-                FalhaAtualizacaoEnum.UrlNaoInformada => _labels.UpdateDownloadUrlMissing,
+                FalhaAtualizacaoEnum.Conexao => _labels.UpdateConnectionError,
+                FalhaAtualizacaoEnum.Disco => _labels.UpdateDiskError,
+                FalhaAtualizacaoEnum.Instalador => _labels.UpdateInstallerError,
+                FalhaAtualizacaoEnum.UrlIndisponivel => _labels.UpdateDownloadUrlMissing,
                 _ => _labels.UpdateError
             };
         }

@@ -151,9 +151,9 @@ public partial class FrmFinishRound : Window
     /// </summary>
     private void AplicarSugestao()
     {
-        if (_decisao.Vencedor == AthleteWinnerEnum.AzulVenceu)
+        if (_decisao.Vencedor == AthleteWinnerEnum.Blue)
             SelectBlue();
-        else if (_decisao.Vencedor == AthleteWinnerEnum.VermelhoVenceu)
+        else if (_decisao.Vencedor == AthleteWinnerEnum.Red)
             SelectRed();
         else
         {
@@ -174,14 +174,14 @@ public partial class FrmFinishRound : Window
         {
             var labels = Labels;
             // Picking the suggested side shows the decision's own motive; overriding it always
-            // reports DeSorteio under the referee label, whatever the table says.
+            // reports DecisaoDeSuperioridade under the referee label, whatever the table says.
             bool venceuSugerido = Winner == _decisao.Vencedor;
             string rotulo = venceuSugerido ? labels.MotivoSugerido : labels.MotivoArbitro;
 
             lblMotivoLabel.Text = rotulo + ": ";
             lblMotivoValor.Text = venceuSugerido
                 ? TradutorDeMotivoVitoria.Traduzir(_decisao.Motivo, LabelsDoMotivo)
-                : TradutorDeMotivoVitoria.Traduzir(MotivoVitoriaEnum.DeSorteio, LabelsDoMotivo);
+                : TradutorDeMotivoVitoria.Traduzir(MotivoVitoriaEnum.DecisaoDeSuperioridade, LabelsDoMotivo);
             pnlMotivo.Visibility = Visibility.Visible;
         }
     }
@@ -198,7 +198,7 @@ public partial class FrmFinishRound : Window
         bttnRed.BorderBrush = new SolidColorBrush(Color.FromRgb(97, 97, 97));
         bttnRed.Foreground = Brushes.White;
 
-        Winner = AthleteWinnerEnum.AzulVenceu;
+        Winner = AthleteWinnerEnum.Blue;
 
         lblBlueSelecionado.Text = Labels.Selecionado.ToUpper();
         lblBlueSelecionado.Visibility = Visibility.Visible;
@@ -220,7 +220,7 @@ public partial class FrmFinishRound : Window
         bttnBlue.BorderBrush = new SolidColorBrush(Color.FromRgb(97, 97, 97));
         bttnBlue.Foreground = Brushes.White;
 
-        Winner = AthleteWinnerEnum.VermelhoVenceu;
+        Winner = AthleteWinnerEnum.Red;
 
         lblRedSelecionado.Text = Labels.Selecionado.ToUpper();
         lblRedSelecionado.Visibility = Visibility.Visible;
@@ -238,7 +238,7 @@ public partial class FrmFinishRound : Window
     {
         // Apply refuses to close without a choice and paints both borders orange so the referee
         // sees where to click.
-        if (Winner == AthleteWinnerEnum.Nenhum)
+        if (Winner == AthleteWinnerEnum.None)
         {
             lblErroSelecao.Visibility = Visibility.Visible;
             bttnBlue.BorderBrush = new SolidColorBrush(Color.FromRgb(255, 183, 77));
@@ -254,7 +254,7 @@ public partial class FrmFinishRound : Window
     {
         // When the round must be closed, every close path, including the title-bar button, is
         // blocked until a side is chosen; an optional dialog may close with Winner still Nenhum.
-        if (_required && Winner == AthleteWinnerEnum.Nenhum)
+        if (_required && Winner == AthleteWinnerEnum.None)
         {
             e.Cancel = true;
         }

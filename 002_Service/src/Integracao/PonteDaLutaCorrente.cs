@@ -187,7 +187,7 @@ public sealed class PonteDaLutaCorrente : IDisposable
     {
         // The golden round overrides the plain phase only while ready or running; pauses, rest and
         // other states keep their ordinary phase.
-        if (goldenRound && (status == MatchStatusEnum.Running || status == MatchStatusEnum.Ready))
+        if (goldenRound && (status == MatchStatusEnum.Running || status == MatchStatusEnum.ReadyToStart))
         {
             return FaseDaLuta.GoldenRound;
         }
@@ -197,42 +197,42 @@ public sealed class PonteDaLutaCorrente : IDisposable
 
     private static FaseDaLuta FaseSimplesDe(MatchStatusEnum status) => status switch
     {
-        MatchStatusEnum.Ready => FaseDaLuta.Preparada,
+        MatchStatusEnum.ReadyToStart => FaseDaLuta.Preparada,
         MatchStatusEnum.Running => FaseDaLuta.EmAndamento,
         MatchStatusEnum.Paused => FaseDaLuta.Pausada,
-        MatchStatusEnum.KyeShi => FaseDaLuta.KyeShi,
-        MatchStatusEnum.Rest => FaseDaLuta.Descanso,
-        MatchStatusEnum.OverFight => FaseDaLuta.Encerrada,
+        MatchStatusEnum.KyeShiTime => FaseDaLuta.KyeShi,
+        MatchStatusEnum.RestTime => FaseDaLuta.Descanso,
+        MatchStatusEnum.Finished => FaseDaLuta.Encerrada,
         _ => FaseDaLuta.Ociosa
     };
 
     public static LadoDaLuta LadoDe(AthleteWinnerEnum? atleta) => atleta switch
     {
-        AthleteWinnerEnum.Cho => LadoDaLuta.Azul,
-        AthleteWinnerEnum.Han => LadoDaLuta.Vermelho,
+        AthleteWinnerEnum.Blue => LadoDaLuta.Azul,
+        AthleteWinnerEnum.Red => LadoDaLuta.Vermelho,
         _ => LadoDaLuta.Indefinido
     };
 
     public static string? GolpeDe(HitEnum golpe) => golpe switch
     {
-        HitEnum.HeadPunch => "cabeca",
-        HitEnum.HeadTechnique => "cabeca_giro",
-        HitEnum.BodyPunch => "tronco",
-        HitEnum.BodyTechnique => "tronco_giro",
+        HitEnum.Head => "cabeca",
+        HitEnum.HeadTech => "cabeca_giro",
+        HitEnum.Body => "tronco",
+        HitEnum.BodyTech => "tronco_giro",
         HitEnum.Punch => "punho",
-        HitEnum.Punch_2 => "golpe",
+        HitEnum.Hit => "golpe",
         _ => null
     };
 
     /// <summary>
-    /// Hit kinds without a rule, including Punch_2, score zero here even though GolpeDe names them.
+    /// Hit kinds without a rule, including Hit, score zero here even though GolpeDe names them.
     /// </summary>
     public static int PontosDe(HitEnum golpe, GlobalRules regras) => golpe switch
     {
-        HitEnum.HeadPunch => regras.HeadPoints,
-        HitEnum.HeadTechnique => regras.HeadTechPoints,
-        HitEnum.BodyPunch => regras.BodyPoints,
-        HitEnum.BodyTechnique => regras.BodyTechPoints,
+        HitEnum.Head => regras.HeadPoints,
+        HitEnum.HeadTech => regras.HeadTechPoints,
+        HitEnum.Body => regras.BodyPoints,
+        HitEnum.BodyTech => regras.BodyTechPoints,
         HitEnum.Punch => regras.PunchPoints,
         _ => 0
     };
@@ -243,7 +243,7 @@ public sealed class PonteDaLutaCorrente : IDisposable
     /// </summary>
     public static LancamentoDeLuta? LancamentoDe(MatchLog log, int gamJeomAzul, int gamJeomVermelho, GlobalRules regras)
     {
-        if (log.History == LogHistoryEnum.HitInvalidated)
+        if (log.History == LogHistoryEnum.MatchWinner)
         {
             return log.Athlete is not null
                 ? new LancamentoDeLuta
@@ -257,7 +257,7 @@ public sealed class PonteDaLutaCorrente : IDisposable
                 : null;
         }
 
-        if (log.History == LogHistoryEnum.RoundOver)
+        if (log.History == LogHistoryEnum.RoundWinner)
         {
             return log.Athlete is not null
                 ? new LancamentoDeLuta
@@ -271,8 +271,8 @@ public sealed class PonteDaLutaCorrente : IDisposable
                 : null;
         }
 
-        var gamJeom = log.History is LogHistoryEnum.GamJeom;
-        if (!gamJeom && log.History is not (LogHistoryEnum.Hit or LogHistoryEnum.HitAjustment or LogHistoryEnum.ManualHitRegister))
+        var gamJeom = log.History is LogHistoryEnum.RemoveScoreboard;
+        if (!gamJeom && log.History is not (LogHistoryEnum.Hardware or LogHistoryEnum.Joystick or LogHistoryEnum.AddScoreboard))
         {
             return null;
         }
@@ -285,13 +285,13 @@ public sealed class PonteDaLutaCorrente : IDisposable
         var lado = LadoDe(log.Athlete);
         var restante = log.RoundTime.TimeOfDay;
 
-        // A NoHit entry is a penalty without a scored technique; TotalDoLado carries the penalised
+        // A GamJeom entry is a penalty without a scored technique; TotalDoLado carries the penalised
         // side's penalty count passed by the caller.
-        if (log.Hit == HitEnum.NoHit)
+        if (log.Hit == HitEnum.GamJeom)
         {
             return new LancamentoDeLuta
             {
-                Tipo = gamJeom ? TipoDeLancamento.GamJeom : TipoDeLancamento.FaltaSemContato,
+                Tipo = gamJeom ? TipoDeLancamento.PenalidadeRemovida : TipoDeLancamento.Penalidade,
                 Round = log.Round,
                 Lado = lado,
                 TotalDoLado = lado == LadoDaLuta.Azul ? gamJeomAzul : gamJeomVermelho,
@@ -309,7 +309,7 @@ public sealed class PonteDaLutaCorrente : IDisposable
 
         return new LancamentoDeLuta
         {
-            Tipo = gamJeom ? TipoDeLancamento.GamJeomPorGolpe : TipoDeLancamento.Golpe,
+            Tipo = gamJeom ? TipoDeLancamento.PontoRemovido : TipoDeLancamento.Ponto,
             Round = log.Round,
             Lado = lado,
             Golpe = golpe,

@@ -549,7 +549,7 @@ public sealed class PublicadorTlp : IAsyncDisposable
 
         // A configuration fault or refusal is kept as the status, so a later close does not hide
         // it.
-        if (Situacao.Estado is not (EstadoDaIntegracao.MalConfigurada or EstadoDaIntegracao.Recusado))
+        if (Situacao.Estado is not (EstadoDaIntegracao.MalConfigurado or EstadoDaIntegracao.Recusado))
         {
             Publicar(SituacaoDaIntegracao.Desconectada("conexao encerrada"));
         }

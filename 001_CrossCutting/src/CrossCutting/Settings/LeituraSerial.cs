@@ -24,15 +24,6 @@ public class FrameRecept
 }
 
 /// <summary>
-/// Tipo de resultado de uma leitura serial estruturada.
-/// </summary>
-public enum TipoDeLeituraSerial
-{
-    Handshake,
-    Quadro
-}
-
-/// <summary>
 /// Resultado de uma leitura serial ja analisada pelo analisador de quadro.
 /// O <see cref="Tipo"/> diz se o trecho bruto era um handshake
 /// do polling ou um quadro completo no formato <c>value,device,battery</c>.

@@ -124,6 +124,8 @@ namespace CrossCutting.Settings
             return _serialConnections[instance];
         }
 
+        public static SerialConnection GetInstance(NumberBoardEnum board) => GetInstance((int)board);
+
         public static SerialConnection[] GetAllInstance()
         {
             // Forces the five instances to exist before the array is read.
