@@ -45,9 +45,9 @@ namespace Service
 
             VerifyEndRound();
 
-            // If the check above paused the match, nothing more happens here: no golden round and
-            // no rest period.
-            if (_currentMatch.MatchStatus == MatchStatusEnum.Paused)
+            // If the check above paused or finished the match, nothing more happens here: no
+            // golden round and no rest period.
+            if (_currentMatch.MatchStatus == MatchStatusEnum.Paused || _currentMatch.IsFinished)
             {
                 return;
             }

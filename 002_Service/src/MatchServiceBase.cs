@@ -668,6 +668,7 @@ namespace Service
                 athlete: AthleteWinnerEnum.Blue);
             if (added)
                 _currentMatch.BlueHits.Add(HitEnum.BodyTech);
+            this.VerifyEndRound();
             _currentMatch.OnPropertyChanged(PROPERTY_TOTAL_BLUE_POINTS);
         }
 
@@ -685,6 +686,7 @@ namespace Service
                 PlayHitBody?.Invoke();
             if (added)
                 _currentMatch.BlueHits.Add(HitEnum.Punch);
+            this.VerifyEndRound();
             _currentMatch.OnPropertyChanged(PROPERTY_TOTAL_BLUE_POINTS);
         }
 
