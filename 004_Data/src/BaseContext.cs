@@ -387,6 +387,7 @@ namespace Data
             modelBuilder.Entity<GlobalRulesModel>(new GlobalRulesModelMap().Configure);
             modelBuilder.Entity<Fight>(new FightMap().Configure);
             modelBuilder.Entity<MatchLog>(new MatchLogMap().Configure);
+            modelBuilder.Entity<MatchConfiguration>(new MatchConfigurationMap().Configure);
         }
 
         public DbSet<GlobalRulesModel> GlobalRules { get; set; }

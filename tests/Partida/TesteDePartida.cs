@@ -72,7 +72,7 @@ public abstract class TesteDePartida : IDisposable
         Rodar(100);
     }
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         foreach (var servico in _servicos)
             servico.Dispose();
