@@ -12,7 +12,7 @@ public sealed record ResultadoDaMigracao(ConfiguracaoIntegracao Configuracao, bo
 public static class MigradorDeConfiguracao
 {
     /// <summary>Caminho preservado entre versões e diretórios de execução.</summary>
-    public static string CaminhoPadrao => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "LandeLin", "external_sync.json");
+    public static string CaminhoPadrao => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "OblaBexScore", "external_sync.json");
 
     /// <summary>Carrega o arquivo original; ausência ou corrupção devolvem os padrões TCP.</summary>
     public static ResultadoDaMigracao Migrar(string caminho)
