@@ -10,7 +10,13 @@ namespace Service;
 /// </summary>
 public class UpdateService : IDisposable
 {
-    private const string API_URL = "https://api.telredex.com.br/programa?nome=OblaBex";
+    private const string API_URL_PADRAO = "https://api.telredex.com.br/programa?nome=OblaBex";
+
+    /// <summary>
+    /// Endereço da API; a variável de ambiente URL_API_ATUALIZACAO o troca, sem ela vale o padrão.
+    /// </summary>
+    private static string API_URL =>
+        Environment.GetEnvironmentVariable("URL_API_ATUALIZACAO") ?? API_URL_PADRAO;
 
     private const int TAMANHO_BUFFER = 81920;
 
