@@ -75,7 +75,9 @@ public class SerialConnectionTests : IDisposable
     {
         _conexao.Detach(_observador);
         _conexao.Disconnected();
-        _conexao.SetHeadEnabled(true);
+        // Back to an instance's first state: the judges' body buttons score only while no board
+        // has body sensors on.
+        _conexao.SetBodyEnabled(false);
         _placa.Dispose();
     }
 }
