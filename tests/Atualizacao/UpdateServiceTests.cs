@@ -1,5 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
 using Service;
 using UpdateServer;
 
@@ -20,20 +18,11 @@ public class UpdateServiceTests : IDisposable
         public void Report(ProgressoDownload valor) => Relatos.Add(valor);
     }
 
-    private static int PortaLivre()
-    {
-        var livre = new TcpListener(IPAddress.Loopback, 0);
-        livre.Start();
-        int porta = ((IPEndPoint)livre.LocalEndpoint).Port;
-        livre.Stop();
-        return porta;
-    }
-
     public UpdateServiceTests()
     {
         Random.Shared.NextBytes(_conteudo);
         File.WriteAllBytes(_instalador, _conteudo);
-        _servidor = new ServidorDeAtualizacao(PortaLivre(), "2.4.1", _instalador);
+        _servidor = new ServidorDeAtualizacao(PortaLivre.Obter(), "2.4.1", _instalador);
         _servidor.Iniciar();
         Environment.SetEnvironmentVariable("URL_API_ATUALIZACAO", _servidor.EnderecoDaConsulta);
     }
@@ -86,7 +75,7 @@ public class UpdateServiceTests : IDisposable
     [Fact]
     public async Task ServidorQueNaoResponde_ConsultaNullEDownloadConexao()
     {
-        string semServidor = $"http://127.0.0.1:{PortaLivre()}/";
+        string semServidor = $"http://127.0.0.1:{PortaLivre.Obter()}/";
         Environment.SetEnvironmentVariable("URL_API_ATUALIZACAO", semServidor + "programa");
 
         Assert.Null(await _servico.CheckForUpdatesAsync());

@@ -1,5 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using Domain.Entities;
 using Ovr;
@@ -21,11 +19,7 @@ public class PainelOvrTests : TesteDePartida
 
     public PainelOvrTests()
     {
-        var livre = new TcpListener(IPAddress.Loopback, 0);
-        livre.Start();
-        int porta = ((IPEndPoint)livre.LocalEndpoint).Port;
-        livre.Stop();
-
+        int porta = PortaLivre.Obter();
         _painel = new ServidorOvr(porta, Path.Combine(AppContext.BaseDirectory, "luta.json"));
         _painel.Iniciar();
         _integracao.AplicarConfiguracao(new ConfiguracaoIntegracao
