@@ -6,7 +6,6 @@ using Domain.Rules;
 using Service;
 
 var regras = GlobalRules.GetInstance();
-var idioma = Language.GetInstance(regras.Language);
 var placa = SerialConnection.GetInstance(0);
 placa.SetBodyEnabled(true);
 placa.SetHeadEnabled(true);
@@ -31,12 +30,7 @@ while ((linha = Console.In.ReadLine()) != null)
 }
 
 var decisao = AvaliadorDeDesempate.Decidir(partida);
-var labels = idioma.GetLabelsLogDaLuta;
-string vencedor = decisao.Vencedor switch
-{
-    Domain.Enums.AthleteWinnerEnum.Blue => labels.AtletaAzul,
-    Domain.Enums.AthleteWinnerEnum.Red => labels.AtletaVermelho,
-    _ => "-"
-};
+// MatchLog's display texts give the winner and motive in the current language.
+var resultado = new MatchLog { Athlete = decisao.Vencedor, MotivoVitoria = decisao.Motivo };
 Console.WriteLine($"RED {partida.TotalRedPoints} x {partida.TotalBluePoints} BLUE");
-Console.WriteLine($"{vencedor} {TradutorDeMotivoVitoria.Traduzir(decisao.Motivo, idioma.GetLabelsMotivoVitoria)}");
+Console.WriteLine($"{(resultado.AtletaTexto is "" ? "-" : resultado.AtletaTexto)} {resultado.MotivoVitoriaTexto}");
