@@ -1,4 +1,5 @@
 using System.Collections.Concurrent;
+using System.Runtime.InteropServices;
 using CrossCutting.Patterns.ObserverPattern;
 using CrossCutting.Settings;
 using Domain.Enums;
@@ -69,6 +70,35 @@ public class SerialConnectionTests : IDisposable
         Assert.False(_conexao.AssumirPorta(_placa.Caminho + "-sem-placa", 9));
         Assert.False(_conexao.IsConnected);
         Assert.Equal(0, _conexao.Port);
+    }
+
+    [DllImport("libc")] private static extern int posix_openpt(int flags);
+    [DllImport("libc")] private static extern int grantpt(int fd);
+    [DllImport("libc")] private static extern int unlockpt(int fd);
+    [DllImport("libc")] private static extern IntPtr ptsname(int fd);
+    [DllImport("libc")] private static extern int close(int fd);
+
+    [Fact]
+    public void AssumirPorta_DesconectarDuranteOHandshakeNaoContaComoConectada()
+    {
+        // A pseudo-terminal that nothing answers on: the attempt waits for the handshake.
+        int mestre = posix_openpt(2 | 0x100);
+        grantpt(mestre);
+        unlockpt(mestre);
+        try
+        {
+            var tentativa = Task.Run(() => _conexao.AssumirPorta(Marshal.PtrToStringAnsi(ptsname(mestre))!, 9));
+            Thread.Sleep(400);
+            _conexao.Disconnected();
+
+            Assert.False(tentativa.Result);
+            Assert.False(_conexao.IsConnected);
+            Assert.Equal(0, _conexao.Port);
+        }
+        finally
+        {
+            close(mestre);
+        }
     }
 
     public void Dispose()

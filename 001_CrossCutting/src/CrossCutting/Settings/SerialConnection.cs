@@ -299,6 +299,9 @@ namespace CrossCutting.Settings
                 porta.Open();
                 porta.WriteLine("v");
                 var recebido = handshake.Wait(TempoLimiteDeHandshakeMs);
+                // Disconnected also sets the event to end the wait; only a handshake that arrived
+                // on this port, still the current one, counts.
+                lock (_travaPorta) recebido &= SerialPort == porta && _serialPortConnected;
                 // Cleared before the result is checked so a late reply cannot Set an event that
                 // has been disposed.
                 EsquecerHandshake(handshake);
@@ -429,13 +432,12 @@ namespace CrossCutting.Settings
                 _blueHeadLastRead.RemoveAll(x => x < last8Seconds);
                 _redHeadLastRead.RemoveAll(x => x < last8Seconds);
 
-                // A device stays connected only if it was already connected and has a reading 2 to
-                // 3 s old. Blue body uses >= where the others use >, so only it counts a reading
-                // exactly 2 s old.
-                BlueBodyIsConnected = BlueBodyIsConnected && _blueBodyLastRead.Where(x => now.AddSeconds(-2) >= x).Any();
-                RedBodyIsConnected = RedBodyIsConnected && _redBodyLastRead.Where(x => now.AddSeconds(-2) > x).Any();
-                BlueHeadIsConnected = BlueHeadIsConnected && _blueHeadLastRead.Where(x => now.AddSeconds(-2) > x).Any();
-                RedHeadIsConnected = RedHeadIsConnected && _redHeadLastRead.Where(x => now.AddSeconds(-2) > x).Any();
+                // A device stays connected only if it was already connected and has a reading in
+                // the last 3 s.
+                BlueBodyIsConnected = BlueBodyIsConnected && _blueBodyLastRead.Any();
+                RedBodyIsConnected = RedBodyIsConnected && _redBodyLastRead.Any();
+                BlueHeadIsConnected = BlueHeadIsConnected && _blueHeadLastRead.Any();
+                RedHeadIsConnected = RedHeadIsConnected && _redHeadLastRead.Any();
             }
 
             _count++;

@@ -20,11 +20,7 @@ namespace CrossCutting.Settings.Labels.English
         public string Rules { get => "Rules"; }
         public string BodyPoints { get => "Body Points"; }
         public string BodyTechPoints { get => "Body Tech. Points"; }
-        public string HeadPoints { get => "Head"; }
-        /// <summary>
-        /// Unlike BodyPoints, this label is just "Head" with no "Points" suffix, so the Head and
-        /// HeadPoints labels show the same text.
-        /// </summary>
+        public string HeadPoints { get => "Head Points"; }
         public string HeadTechPoints { get => "Head Tech. Points"; }
         public string PunchPoints { get => "Punch Points"; }
         public string Language { get => "Language"; }
