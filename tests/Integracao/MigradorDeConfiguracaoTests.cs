@@ -22,6 +22,19 @@ public class MigradorDeConfiguracaoTests
     }
 
     [Fact]
+    public void DeJson_NumeroEmTextoOuBooleanoContaComoAusenteEMantemOResto()
+    {
+        var resultado = MigradorDeConfiguracao.DeJson("""
+            {"ovrHost":"painel.local","ovrPorta":"6100","ovrEquipamentoId":"quadra-2","ovrHabilitado":true,
+             "integracaoIntervaloCronometroSegundos":true}
+            """);
+
+        Assert.Equal(("painel.local", 6001, "quadra-2", true),
+            (resultado.Configuracao.Host, resultado.Configuracao.Porta, resultado.Configuracao.Dispositivo, resultado.Configuracao.Habilitado));
+        Assert.Equal(ConfiguracaoIntegracao.IntervaloDeCronometroPadrao, resultado.Configuracao.IntervaloDeCronometro);
+    }
+
+    [Fact]
     public void Migrar_ArquivoQuebradoDaOsPadroes()
     {
         string caminho = Path.GetTempFileName();

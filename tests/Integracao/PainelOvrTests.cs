@@ -76,6 +76,40 @@ public class PainelOvrTests : TesteDePartida
     }
 
     [Fact]
+    public void GoldenRound_PublicaOTempoRestante()
+    {
+        var partida = new CurrentMatch(Configuracao(rounds: 1, segundosDeRound: 1));
+        _integracao.DefinirLuta(partida);
+        Conectar();
+        var servico = Servico<MatchByPointsService>(partida);
+        servico.Run();
+        RodarAte(() => partida.IsReadyToStart && partida.IsGoldenRound);
+
+        servico.Run();
+
+        RodarAte(() => _painel.Recebidas.Any(m => (string?)m["tipo"] == "tempo" && (int)m["dados"]!["round"]! == 2));
+    }
+
+    [Fact]
+    public void ConectarDuasVezesAoMesmoTempo_DeixaUmSoPublicador()
+    {
+        var partida = new CurrentMatch(Configuracao());
+        _integracao.DefinirLuta(partida);
+        Conectar();
+
+        Task.WhenAll(_integracao.ConectarAsync(), _integracao.ConectarAsync()).GetAwaiter().GetResult();
+        RodarAte(() => _integracao.Situacao.Estado == EstadoDaIntegracao.Conectado);
+        Rodar(500);
+        var servico = Servico<MatchByPointsService>(partida);
+        servico.Run();
+        servico.AddBlueBodyPoint(false);
+        Dados("ponto");
+        Rodar(300);
+
+        Assert.Single(Tipos(), "ponto");
+    }
+
+    [Fact]
     public void SolicitarLuta_DevolveALutaDoPainelESemPainelNullNaHora()
     {
         Conectar();

@@ -59,6 +59,6 @@ public sealed partial record ConfiguracaoIntegracao
     /// </summary>
     public Uri Endereco => new($"ws://{Host}:{Porta}{Caminho}");
 
-    [GeneratedRegex("^[A-Za-z0-9._:-]+$")]
+    [GeneratedRegex(@"^[A-Za-z0-9._:-]+\z")]
     private static partial Regex PadraoDeDispositivo();
 }

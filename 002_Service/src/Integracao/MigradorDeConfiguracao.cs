@@ -110,7 +110,7 @@ public static class MigradorDeConfiguracao
             : null;
 
     private static int? Inteiro(JsonElement raiz, string nome) =>
-        raiz.TryGetProperty(nome, out var valor) && valor.TryGetInt32(out int numero)
+        raiz.TryGetProperty(nome, out var valor) && valor.ValueKind == JsonValueKind.Number && valor.TryGetInt32(out int numero)
             ? numero
             : null;
 

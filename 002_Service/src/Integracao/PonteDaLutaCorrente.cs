@@ -474,9 +474,9 @@ public sealed class PonteDaLutaCorrente : IDisposable
 
             _ = _publicador.PublicarTransicaoAsync(fase);
 
-            // Any phase other than EmAndamento, including the golden round, stops the countdown
-            // timer.
-            if (fase == FaseDaLuta.EmAndamento)
+            // A running round, the golden round included, starts the countdown timer; any other
+            // phase stops it.
+            if (luta.IsRunning)
             {
                 IniciarTimerDeTempo();
             }
@@ -495,7 +495,7 @@ public sealed class PonteDaLutaCorrente : IDisposable
         PararTimerDeTempo();
         lock (_trava)
         {
-            // Resetting to MinValue makes the first tick after a phase enters EmAndamento always
+            // Resetting to MinValue makes the first tick after the clock starts running always
             // publish, and clearing the flag lets a new countdown announce zero again.
             _ultimoEnvioDeTempo = DateTimeOffset.MinValue;
             _zeroAnunciado = false;
@@ -504,13 +504,12 @@ public sealed class PonteDaLutaCorrente : IDisposable
         // The timer fires immediately and then every second; AvaliarTique decides which ticks
         // actually publish, so the one-second period only bounds how finely the throttle interval
         // is honoured.
-        _timerDeTempo = new Timer(AoTique, null, TimeSpan.Zero, TimeSpan.FromSeconds(1));
+        Interlocked.Exchange(ref _timerDeTempo, new Timer(AoTique, null, TimeSpan.Zero, TimeSpan.FromSeconds(1)))?.Dispose();
     }
 
     private void PararTimerDeTempo()
     {
-        _timerDeTempo?.Dispose();
-        _timerDeTempo = null;
+        Interlocked.Exchange(ref _timerDeTempo, null)?.Dispose();
     }
 
     private void AoTique(object? estado)

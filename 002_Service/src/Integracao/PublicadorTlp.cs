@@ -383,6 +383,14 @@ public sealed class PublicadorTlp : IAsyncDisposable
             Interlocked.Increment(ref _tentativas);
             try
             {
+                // The previous attempt's transport is let go before a new one takes its place.
+                if (_transporte is { } anterior)
+                {
+                    anterior.MensagemRecebida -= AoReceber;
+                    anterior.Encerrado -= AoEncerrar;
+                    await anterior.DisposeAsync();
+                }
+
                 var transporte = _criarTransporte();
                 transporte.MensagemRecebida += AoReceber;
                 transporte.Encerrado += AoEncerrar;

@@ -16,6 +16,7 @@ public sealed class ServicoDeIntegracao : IDisposable
     private PonteDaLutaCorrente? _ponte;
     private Domain.Entities.CurrentMatch? _lutaPendente;
     private readonly object _trava = new();
+    private readonly SemaphoreSlim _conexao = new(1, 1);
     private ConfiguracaoIntegracao _configuracao = new();
 
     private ServicoDeIntegracao()
@@ -63,41 +64,49 @@ public sealed class ServicoDeIntegracao : IDisposable
 
     public async Task ConectarAsync()
     {
-        // Always tears down the previous publisher first, so only one connection loop is ever
-        // alive.
-        await DesconectarAsync();
-
-        ConfiguracaoIntegracao configuracao;
-        lock (_trava)
+        // Always tears down the previous publisher first, and overlapping calls wait their turn,
+        // so only one connection loop is ever alive.
+        await _conexao.WaitAsync();
+        try
         {
-            configuracao = _configuracao;
+            await DesconectarAsync();
+
+            ConfiguracaoIntegracao configuracao;
+            lock (_trava)
+            {
+                configuracao = _configuracao;
+            }
+
+            var publicador = new PublicadorTlp(
+                configuracao,
+                () => new TransporteWebSocketTlp(),
+                () => _ponte?.ObterEstado() ?? EstadoDaLuta.Vazio());
+
+            publicador.SituacaoAlterada += AoAlterarSituacao;
+            publicador.LutaCarregada += AoCarregarLuta;
+            // The bridge is built before it is stored, and the match is applied before `IniciarAsync`,
+            // so the first state has the match.
+            var ponte = new PonteDaLutaCorrente(publicador, configuracao.IntervaloDeCronometro);
+
+            lock (_trava)
+            {
+                _publicador = publicador;
+                _ponte = ponte;
+
+                // Reaplica a luta corrente se ja havia uma antes do OVR subir.
+                var pendente = _lutaPendente;
+                if (pendente is not null)
+                {
+                    ponte.DefinirLuta(pendente);
+                }
+            }
+
+            await publicador.IniciarAsync();
         }
-
-        var publicador = new PublicadorTlp(
-            configuracao,
-            () => new TransporteWebSocketTlp(),
-            () => _ponte?.ObterEstado() ?? EstadoDaLuta.Vazio());
-
-        publicador.SituacaoAlterada += AoAlterarSituacao;
-        publicador.LutaCarregada += AoCarregarLuta;
-        // The bridge is built before it is stored, and the match is applied before `IniciarAsync`,
-        // so the first state has the match.
-        var ponte = new PonteDaLutaCorrente(publicador, configuracao.IntervaloDeCronometro);
-
-        lock (_trava)
+        finally
         {
-            _publicador = publicador;
-            _ponte = ponte;
+            _conexao.Release();
         }
-
-        // Reaplica a luta corrente se ja havia uma antes do OVR subir.
-        var pendente = _lutaPendente;
-        if (pendente is not null)
-        {
-            ponte.DefinirLuta(pendente);
-        }
-
-        await publicador.IniciarAsync();
     }
 
     public async Task DesconectarAsync()
@@ -132,10 +141,10 @@ public sealed class ServicoDeIntegracao : IDisposable
     /// </summary>
     public void DefinirLuta(Domain.Entities.CurrentMatch luta)
     {
-        // Kept even with no bridge, so a later `ConectarAsync` can apply it.
-        _lutaPendente = luta;
         lock (_trava)
         {
+            // Kept even with no bridge, so a later `ConectarAsync` can apply it.
+            _lutaPendente = luta;
             _ponte?.DefinirLuta(luta);
         }
     }

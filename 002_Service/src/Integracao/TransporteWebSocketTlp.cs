@@ -44,10 +44,18 @@ public sealed class TransporteWebSocketTlp : ITransporteTlp, IAsyncDisposable
         // sistema acusar a queda tambem aqui.
         socket.Options.KeepAliveInterval = TimeSpan.FromSeconds(10);
 
-        await socket.ConnectAsync(endereco, cancelamento).ConfigureAwait(false);
+        try
+        {
+            await socket.ConnectAsync(endereco, cancelamento).ConfigureAwait(false);
+        }
+        catch (Exception)
+        {
+            socket.Dispose();
+            throw;
+        }
 
-        // The socket is stored only after ConnectAsync succeeds. A failed connect throws before
-        // this point and leaves Conectado false.
+        // The socket is stored only after ConnectAsync succeeds. A failed connect disposes it,
+        // throws before this point and leaves Conectado false.
         _socket = socket;
         _cts = CancellationTokenSource.CreateLinkedTokenSource(cancelamento);
 
