@@ -57,6 +57,7 @@ public class SchemaTests : IDisposable
                     DifferentialScore = 20,
                     RoundTime = default(DateTime).AddMinutes(2),
                     GamJeomLateSeconds = 15,
+                    GamJeomLatePoints = 0,
                     PontosGoldenRound = 3
                 }
             });
@@ -64,7 +65,7 @@ public class SchemaTests : IDisposable
         }
 
         Assert.Equal(1L, Consultar("SELECT COUNT(*) FROM TBL_GLOBAL_RULES WHERE JUDGES_COUNT_REQUIRED = 3"));
-        Assert.Equal(1L, Consultar("SELECT COUNT(*) FROM TBL_MATCH_CONFIGURATION WHERE ROUNDS = 5 AND GamJeomLateSeconds = 15"));
+        Assert.Equal(1L, Consultar("SELECT COUNT(*) FROM TBL_MATCH_CONFIGURATION WHERE ROUNDS = 5 AND GamJeomLateSeconds = 15 AND GamJeomLatePoints = 0"));
 
         using var leitura = Contexto();
         var regras = leitura.GlobalRules.Include(x => x.MatchConfiguration).Single();

@@ -46,7 +46,8 @@ namespace Data.Mapping
 
             builder.Property(x => x.IsActive)
                 .IsRequired()
-                .HasDefaultValue(true);
+                .HasDefaultValue(true)
+                .ValueGeneratedNever();
         }
     }
 }

@@ -27,8 +27,10 @@ namespace Data.Mapping
             builder.Property(e => e.GamJeomLateSeconds)
                 .HasDefaultValue(0);
 
+            // Sent on every insert, so a configured 0 is stored as 0 and not as the column default.
             builder.Property(e => e.GamJeomLatePoints)
-                .HasDefaultValue(2);
+                .HasDefaultValue(2)
+                .ValueGeneratedNever();
 
             builder.Property(e => e.Rounds)
                 .HasColumnName("ROUNDS");
