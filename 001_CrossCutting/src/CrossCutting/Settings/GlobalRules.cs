@@ -90,12 +90,12 @@ public class GlobalRules
     /// </summary>
     public void RestaurarPontuacaoPadrao()
     {
-        HeadPoints = 3;
-        HeadTechPoints = 3;
-        BodyPoints = 2;
-        BodyTechPoints = 2;
-        PunchPoints = 1;
-        JudgesCountToConfirm = 2;
+        HeadPoints = PontuacaoPadrao.Cabeca;
+        HeadTechPoints = PontuacaoPadrao.AdicionalDeCabeca;
+        BodyPoints = PontuacaoPadrao.Tronco;
+        BodyTechPoints = PontuacaoPadrao.AdicionalDeTronco;
+        PunchPoints = PontuacaoPadrao.Soco;
+        JudgesCountToConfirm = PontuacaoPadrao.ConfirmacaoDeJuizes;
     }
 }
 
@@ -105,7 +105,7 @@ public class GlobalRules
 /// </summary>
 public class Language
 {
-    private static Language _globalRules;
+    private static Language _instance;
     private LanguageEnum language;
 
     private Language(LanguageEnum language)
@@ -157,13 +157,13 @@ public class Language
     /// </summary>
     public static Language GetInstance(LanguageEnum language)
     {
-        if (_globalRules == null)
+        if (_instance == null)
         {
-            _globalRules = new Language(language);
+            _instance = new Language(language);
         }
 
-        _globalRules.SetLanguage(language);
+        _instance.SetLanguage(language);
 
-        return _globalRules;
+        return _instance;
     }
 }

@@ -423,14 +423,14 @@ namespace CrossCutting.Settings
         {
             DateTime now = DateTime.Now;
             // Janela deslizante: remove leituras vencidas a cada ciclo.
-            DateTime last8Seconds = now.AddSeconds(-3);
+            DateTime last3Seconds = now.AddSeconds(-3);
 
             lock (_listLock)
             {
-                _blueBodyLastRead.RemoveAll(x => x < last8Seconds);
-                _redBodyLastRead.RemoveAll(x => x < last8Seconds);
-                _blueHeadLastRead.RemoveAll(x => x < last8Seconds);
-                _redHeadLastRead.RemoveAll(x => x < last8Seconds);
+                _blueBodyLastRead.RemoveAll(x => x < last3Seconds);
+                _redBodyLastRead.RemoveAll(x => x < last3Seconds);
+                _blueHeadLastRead.RemoveAll(x => x < last3Seconds);
+                _redHeadLastRead.RemoveAll(x => x < last3Seconds);
 
                 // A device stays connected only if it was already connected and has a reading in
                 // the last 3 s.

@@ -14,7 +14,7 @@ namespace Domain.Entities
 
         public MatchConfiguration MatchConfiguration { get; set; }
 
-        #region Atleta Azul log Data log
+        #region Atleta Azul log data
         public List<HitEnum> BlueHits { get; set; }
 
         #endregion
@@ -24,7 +24,7 @@ namespace Domain.Entities
 
         #endregion
 
-        #region Juiz 1 log data
+        #region Juizes log data
         public List<DeviceEnum> JudgeBluePunch { get; private set; }
         public List<DeviceEnum> JudgeRedPunch { get; private set; }
         public List<DeviceEnum> JudgeBlueHead { get; private set; }
@@ -143,11 +143,9 @@ namespace Domain.Entities
             BlueRoundsWinList = [];
             RedRoundsWinList = [];
 
-            DateTime defaultLoginTime = default;
             // Only the minutes and seconds of RoundTime are kept; hours and milliseconds are
             // dropped. The timer counts from DateTime's zero value.
-            defaultLoginTime = defaultLoginTime.AddMinutes(matchConfiguration.RoundTime.Minute);
-            CurrentTime = defaultLoginTime.AddSeconds(matchConfiguration.RoundTime.Second);
+            CurrentTime = default(DateTime).AddMinutes(matchConfiguration.RoundTime.Minute).AddSeconds(matchConfiguration.RoundTime.Second);
 
             MatchLogs = [];
 
