@@ -1,6 +1,5 @@
 using Domain.Entities;
 using Domain.Enums;
-using System.Transactions;
 
 namespace Service
 {

@@ -316,9 +316,7 @@ namespace Service
         /// </summary>
         private static DateTime GetTime(DateTime dateTime)
         {
-            DateTime dt = new DateTime(0, DateTimeKind.Unspecified);
-            dt = dt.AddMinutes(dateTime.Minute);
-            return dt.AddSeconds(dateTime.Second);
+            return new DateTime(0, DateTimeKind.Unspecified).AddMinutes(dateTime.Minute).AddSeconds(dateTime.Second);
         }
 
         /// <summary>
@@ -1945,8 +1943,6 @@ namespace Service
 
                             // Vermelho headpoints
                             case DeviceEnum.RedHead:
-                                // In this switch the red head sensor arrives under
-                                // DeviceEnum.RedHead.
                                 _currentMatch.RedHit = frameRecept.Value;
                                 _currentMatch.OnPropertyChanged(nameof(_currentMatch.RedHit));
                                 if (frameRecept.Value > _currentMatch.MatchConfiguration.HeadLevel)

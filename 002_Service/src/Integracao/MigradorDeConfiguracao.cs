@@ -46,12 +46,12 @@ public static class MigradorDeConfiguracao
             string host = Texto(raiz, "integracaoHost") ?? Texto(raiz, "ovrHost") ?? "127.0.0.1";
             string dispositivo = Texto(raiz, "integracaoDispositivo") ?? Texto(raiz, "ovrEquipamentoId") ?? "";
             bool habilitado = Booleano(raiz, "integracaoHabilitada") ?? Booleano(raiz, "ovrHabilitado") ?? false;
-            int portaInformada = Inteiro(raiz, "integracaoPorta") ?? Inteiro(raiz, "ovrPorta") ?? 6001;
+            int portaInformada = Inteiro(raiz, "integracaoPorta") ?? Inteiro(raiz, "ovrPorta") ?? ConfiguracaoIntegracao.PortaPadrao;
             int? segundos = Inteiro(raiz, "integracaoIntervaloCronometroSegundos");
             // Only an explicit 6000 counts as the old HTTP port and is moved to 6001 with
             // PortaMigrada set. A missing port also gives 6001, but PortaMigrada stays false.
-            bool portaHttpLegada = portaInformada == 6000;
-            int porta = portaHttpLegada ? 6001 : portaInformada;
+            bool portaHttpLegada = portaInformada == ConfiguracaoIntegracao.PortaLegadaKpnp;
+            int porta = portaHttpLegada ? ConfiguracaoIntegracao.PortaPadrao : portaInformada;
             // A missing, zero or negative value fails the comparison, since null > 0 is false, so
             // the default interval is used. For example, 0 or -5 both give the default.
             var intervalo = segundos > 0 ? TimeSpan.FromSeconds(segundos.Value) : ConfiguracaoIntegracao.IntervaloDeCronometroPadrao;

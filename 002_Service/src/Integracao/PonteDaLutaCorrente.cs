@@ -271,8 +271,8 @@ public sealed class PonteDaLutaCorrente : IDisposable
                 : null;
         }
 
-        var gamJeom = log.History is LogHistoryEnum.RemoveScoreboard;
-        if (!gamJeom && log.History is not (LogHistoryEnum.Hardware or LogHistoryEnum.Joystick or LogHistoryEnum.AddScoreboard))
+        var remocao = log.History is LogHistoryEnum.RemoveScoreboard;
+        if (!remocao && log.History is not (LogHistoryEnum.Hardware or LogHistoryEnum.Joystick or LogHistoryEnum.AddScoreboard))
         {
             return null;
         }
@@ -291,7 +291,7 @@ public sealed class PonteDaLutaCorrente : IDisposable
         {
             return new LancamentoDeLuta
             {
-                Tipo = gamJeom ? TipoDeLancamento.PenalidadeRemovida : TipoDeLancamento.Penalidade,
+                Tipo = remocao ? TipoDeLancamento.PenalidadeRemovida : TipoDeLancamento.Penalidade,
                 Round = log.Round,
                 Lado = lado,
                 TotalDoLado = lado == LadoDaLuta.Azul ? gamJeomAzul : gamJeomVermelho,
@@ -309,7 +309,7 @@ public sealed class PonteDaLutaCorrente : IDisposable
 
         return new LancamentoDeLuta
         {
-            Tipo = gamJeom ? TipoDeLancamento.PontoRemovido : TipoDeLancamento.Ponto,
+            Tipo = remocao ? TipoDeLancamento.PontoRemovido : TipoDeLancamento.Ponto,
             Round = log.Round,
             Lado = lado,
             Golpe = golpe,

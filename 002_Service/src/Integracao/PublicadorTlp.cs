@@ -479,7 +479,7 @@ public sealed class PublicadorTlp : IAsyncDisposable
         if (!await EnviarAsync("ola", new
         {
             id_dispositivo = _configuracao.Dispositivo,
-            protocolos = new[] { 1 },
+            protocolos = new[] { TiposTlp.VersaoAtual },
             capacidades = TiposTlp.Capacidades,
             fabricante = "ZenlaNor"
         }))

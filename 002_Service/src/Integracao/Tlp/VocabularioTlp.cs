@@ -1,5 +1,3 @@
-using Service.Integracao;
-
 namespace Service.Integracao.Tlp
 {
     /// <summary>
