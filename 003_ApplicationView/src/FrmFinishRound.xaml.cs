@@ -15,7 +15,7 @@ public partial class FrmFinishRound : Window
 {
     /// <summary>
     /// Stays at the enum default until SelectBlue or SelectRed runs; bttnApply_Click and
-    /// Window_Closing treat Nenhum as "no choice made yet".
+    /// Window_Closing treat None as "no choice made yet".
     /// </summary>
     public AthleteWinnerEnum Winner;
     private readonly bool _required;
@@ -146,7 +146,7 @@ public partial class FrmFinishRound : Window
     }
 
     /// <summary>
-    /// Only a winner from the decision is preselected; any other value leaves Winner at Nenhum, so
+    /// Only a winner from the decision is preselected; any other value leaves Winner at None, so
     /// Apply shows the selection error until the referee picks.
     /// </summary>
     private void AplicarSugestao()
@@ -253,7 +253,7 @@ public partial class FrmFinishRound : Window
     private void Window_Closing(object sender, CancelEventArgs e)
     {
         // When the round must be closed, every close path, including the title-bar button, is
-        // blocked until a side is chosen; an optional dialog may close with Winner still Nenhum.
+        // blocked until a side is chosen; an optional dialog may close with Winner still None.
         if (_required && Winner == AthleteWinnerEnum.None)
         {
             e.Cancel = true;
