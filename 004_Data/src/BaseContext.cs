@@ -70,7 +70,7 @@ namespace Data
 
                 _ = Fights.Count(); // valida se o schema foi criado com sucesso
             }
-            catch (Exception repairEx)
+            catch (Exception)
             {
                 // Passo definitivo: preservar o arquivo problemático para análise e
                 // permitir que o sistema suba com banco limpo (desde que o arquivo substituído não esteja travado).
@@ -104,7 +104,7 @@ namespace Data
                 Database.EnsureCreated();
                 // Não estouramos exceção: o sistema pode iniciar com banco novo.
             }
-            catch (Exception recreateEx)
+            catch (Exception)
             {
                 // Se mesmo assim falhar, propaga para que possamos ver o erro real.
                 throw;
@@ -174,7 +174,7 @@ namespace Data
                     command.ExecuteNonQuery();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -226,7 +226,7 @@ namespace Data
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -328,7 +328,7 @@ namespace Data
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -369,7 +369,7 @@ namespace Data
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }

@@ -3,11 +3,11 @@ using Microsoft.EntityFrameworkCore.Metadata.Builders;
 
 namespace Data.Mapping
 {
-    using Domain.Enums;
+    using Domain.Entities;
 
-    public class MatchConfigurationMap : IEntityTypeConfiguration<Domain.Entities.MatchConfiguration>
+    public class MatchConfigurationMap : IEntityTypeConfiguration<MatchConfiguration>
     {
-        public void Configure(EntityTypeBuilder<Domain.Entities.MatchConfiguration> builder)
+        public void Configure(EntityTypeBuilder<MatchConfiguration> builder)
         {
             builder.ToTable("TBL_MATCH_CONFIGURATION");
 
